@@ -16,7 +16,6 @@ namespace MireRex.SMTPRedirect.Console
     /// </summary>
     public partial class frmMain : Form
     {
-        private System.ComponentModel.IContainer components = null;
 
         private MireRex.Library.Windows.Forms.TextBox _extendedTextBox = null;
 

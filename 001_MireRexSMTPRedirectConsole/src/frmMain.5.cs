@@ -9,7 +9,6 @@ using System.Windows.Forms;
 #endregion
 #region MireRex dll's references
 using MireRex.Library.Configuration;
-using MireRex.Library.Exceptions;
 using MireRex.Library.Security;
 using MireRex.Library.Windows.Forms;
 using MireRex.SMTPRedirect.Console.Entities;

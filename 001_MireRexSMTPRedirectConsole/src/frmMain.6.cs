@@ -10,14 +10,7 @@ using System.Resources;
 using System.Text;
 using System.Windows.Forms;
 
-using MireRex.Library.Banner;
 using MireRex.Library.Configuration;
-using MireRex.Library.Internet;
-using MireRex.Library.Internet.Popup3;
-using MireRex.Library.Internet.SMTP;
-using MireRex.Library.User32;
-using MireRex.Library.Types;
-using MireRex.Library.Sql;
 using MireRex.Library.Security;
 
 namespace MireRex.SMTPRedirect.Console

@@ -43,7 +43,7 @@ namespace MireRex.Library.Security
                 if (value.Length == 0) throw new Exception("Invalid string value.");
 
                 //Convert the string to array of bytes.
-                processingData = Encoding.UTF8.GetBytes(value);
+                processingData = System.Text.Encoding.UTF8.GetBytes(value);
 
                 //Write the encrypted data to the selected file.
                 stream = new FileStream(Path.Combine(Path.GetTempPath(), tmpFileName), FileMode.Create, FileAccess.Write);
@@ -140,7 +140,7 @@ namespace MireRex.Library.Security
             try
             {
                 sha384 = new SHA384Managed();
-                hashedCode = sha384.ComputeHash(Encoding.Unicode.GetBytes(encryptionKey));
+                hashedCode = sha384.ComputeHash(System.Text.Encoding.Unicode.GetBytes(encryptionKey));
                 _code = new byte[16];
                 Array.Copy(hashedCode, 8, _code, 0, 16);
             }

@@ -13,7 +13,7 @@ namespace MireRex.Library.Streams
         /// <param name="bufferSize">The data size to read from the stream.</param>
         /// <param name="StringEncoding">The string encoding format.</param>
         /// <returns>The requested string.</returns>
-        public string ReadToEnd(ref NetworkStream stream, int bufferSize, Encoding StringEncoding)
+        public string ReadToEnd(ref NetworkStream stream, int bufferSize, System.Text.Encoding StringEncoding)
         {
             return StringEncoding.GetString(ReadToEnd(ref stream, bufferSize));
         }
@@ -24,7 +24,7 @@ namespace MireRex.Library.Streams
         /// <param name="StringEncoding">The string encoding format.</param>
         /// <param name="moveToFirst">Moves the position indicator to the top of the stream (only if the stream allows it).</param>
         /// <returns>The requested string.</returns>
-        public string ReadToEnd(ref NetworkStream stream, int bufferSize, Encoding StringEncoding, bool moveToFirst)
+        public string ReadToEnd(ref NetworkStream stream, int bufferSize, System.Text.Encoding StringEncoding, bool moveToFirst)
         {
             return StringEncoding.GetString(ReadToEnd(ref stream, bufferSize, moveToFirst));
         }

@@ -5,6 +5,7 @@ using System.Threading;
 
 using MireRex.Library.Mail;
 using MireRex.SMTPRedirect.Common.Mail;
+using Mailer = MireRex.SMTPRedirect.Common.Mail.Mailer;
 using MireRex.SMTPRedirect.Common.Service;
 using MireRex.SMTPRedirect.DataAccessLayer;
 using MireRex.SMTPRedirect.DataAccessLayer.Entities;
@@ -67,7 +68,7 @@ namespace MireRex.SMTPRedirect.Common.Log {
                 foreach (MireRex.Library.Mail.Recipient reciepientItem in this._message.Recipients) {
                     newMessage.Destinations.Add(new MessageDestinations() {Recipient = new MireRex.SMTPRedirect.DataAccessLayer.Entities.Recipients() {Name = reciepientItem.PassedDisplayName,
                                                                                                                                                         EMail = reciepientItem.PassedEmailAddress},
-                                                                           IsTo = reciepientItem.Type == Recipient.RecipientType.To ? true : false,
+                                                                           IsTo = reciepientItem.Type == Recipient.RecipientType.TO ? true : false,
                                                                            IsCC = reciepientItem.Type == Recipient.RecipientType.CC ? true : false,
                                                                            IsBCC = reciepientItem.Type == Recipient.RecipientType.BCC ? true : false,
                                                                            IsReplayTo = false});
@@ -103,7 +104,7 @@ namespace MireRex.SMTPRedirect.Common.Log {
                 newMessage.Subject = this._message.Subject;
 
                 manDataAccess = new Manager(Parameters.LOG_SQL_SERVER);
-                manDataAccess.Execute(newMessage, MireRex.SMTPRedirect.DataAccessLayer.Entities.IEntity.OperationType.InsertUpdate);
+                manDataAccess.Execute(newMessage, MireRex.SMTPRedirect.DataAccessLayer.Entities.IEntity.OperationType.Insert);
             } catch (Exception) {
             }
         }

@@ -653,7 +653,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
                             case "TO":
                                 foreach (string value in valuesByComma)
                                 {
-                                    recipient = GetRecipeint(value.Replace("To:", "").Trim(), Recipient.RecipientType.To);
+                                    recipient = GetRecipeint(value.Replace("To:", "").Trim(), Recipient.RecipientType.TO);
 
                                     if (recipient != null)
                                     {
@@ -701,7 +701,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
                             case "FROM":
                                 foreach (string value in valuesByComma)
                                 {
-                                    recipient = GetRecipeint(value.Replace("From:", "").Trim(), Recipient.RecipientType.To);
+                                    recipient = GetRecipeint(value.Replace("From:", "").Trim(), Recipient.RecipientType.TO);
 
                                     if (recipient != null)
                                         RealSender = recipient;

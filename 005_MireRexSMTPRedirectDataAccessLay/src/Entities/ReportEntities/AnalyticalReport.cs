@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Data.SqlClient;
-using MireRex.SMTPRedirect.DataAccessLayer.Main;
 
 namespace MireRex.SMTPRedirect.DataAccessLayer.Entities.ReportEntities
 {
@@ -652,7 +651,7 @@ ORDER BY
 
                 MessagesData = new Messages().GetData(IsHTMLBody: IsHTMLBody, Subject: Subject, HandShakeStatus: HandShakeStatus, AuthenticationStatus: AuthenticationStatus,
                     RecipientsAllowedStatus: RecipientsAllowedStatus, ConsistencyStatus: ConsistencyStatus, StartSentDate: StartSentDate,
-                    EndSentDate: EndSentDate, IsPartialData: true, IncludeAttachments: false, ReadNotification: ReadNotification,
+                    EndSentDate: EndSentDate, IncludeAttachments: true, IncludeAttachmentsFile: false, ReadNotification: ReadNotification,
                     DeliveryNotification: DeliveryNotification, OriginatingUsers: OriginatingUsers, DestinationEMailDomains: DestinationEMailDomains,
                     Priorities:Priorities, IsSourceXML: IsSourceXML, IsReportLanguageEN: IsReportLanguageEN, XMLPath: XMLPath);
 

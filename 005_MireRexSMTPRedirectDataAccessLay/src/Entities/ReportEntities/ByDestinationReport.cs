@@ -630,8 +630,8 @@ ORDER BY
             try
             {
                 v_ReturnValue = new List<ByDestinationReport>();
-                // Destinations are loaded unfiltered and attachments filtered, because ParseXML
-                // counts one row per destination and sums attachment sizes per message.
+                // Attachments are loaded without their bytes, because ParseXML counts one row per
+                // destination and sums attachment sizes per message.
                 v_MessagesData = new Messages().GetData(
                 IsHTMLBody: IsHTMLBody,
                     Subject: Subject,
@@ -641,8 +641,8 @@ ORDER BY
                     ConsistencyStatus: ConsistencyStatus,
                     StartSentDate: StartSentDate,
                     EndSentDate: EndSentDate,
-                    UnFilteredDestinations: true,
-                    UnFilteredAttachments: false,
+                    IncludeAttachments: true,
+                    IncludeAttachmentsFile: false,
                     ReadNotification: ReadNotification,
                     DeliveryNotification: DeliveryNotification,
                     OriginatingUsers: OriginatingUsers,
