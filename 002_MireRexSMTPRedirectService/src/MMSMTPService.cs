@@ -302,7 +302,8 @@ namespace MireRex.SMTPRedirect.Service
 			try
 			{
 				// Kontrolle ob die Konfiguration automatisch beim Start des Dienstes neu geladen werden soll
-				switch (Parameters.SERVICE_RELOAD_INTERVAL)
+				// (with auto reload off, only at the start)
+				switch (Parameters.SERVICE_AUTO_RELOAD_CONFIGURATION == true ? Parameters.SERVICE_RELOAD_INTERVAL : (int)BackgroundIntervals.OnStart)
 				{
 					case (int)BackgroundIntervals.OnStart:
 						// Die Konfiguration wird nur beim Start des Dienstes geladen

@@ -57,8 +57,7 @@ namespace MireRex.Library.Encoding
                 Value = Value.Replace("=1D", "");
                 Value = Value.Replace("=1E", "");
                 Value = Value.Replace("=1F", "");
-                // The space escape =20 is removed, not turned into a space.
-                Value = Value.Replace("=20", "");
+                Value = Value.Replace("=20", " ");
                 Value = Value.Replace("=21", "!");
                 Value = Value.Replace("=22", "\"");
                 Value = Value.Replace("=23", "#");

@@ -58,8 +58,8 @@ namespace MireRex.Library.Encoding
             try
             {                
                 r = new Regex(@"(=[0-9A-Z]{2}){1,}", RegexOptions.Multiline);
-                ms = r.Matches(Value);
-                foreach (Match m in ms)
+                // Each escape is decoded once, where it stands; a soft line break joins its lines.
+                Value = r.Replace(Value.Replace("=\r\n", ""), m =>
                 {
                     try
                     {
@@ -69,11 +69,10 @@ namespace MireRex.Library.Encoding
                             bts[i] = byte.Parse(m.Groups[0].Value.Substring(i * 3 + 1, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
                         }
                         char[] cs = EncodingObject.GetChars(bts);
-                        Value = Value.Replace(m.Groups[0].Value, new string(cs));
+                        return new string(cs);
                     }
-                    catch { }
-                }
-                Value = Value.Replace("?=", "").Replace("\r\n", "");
+                    catch { return m.Groups[0].Value; }
+                });
             }
             catch (Exception ex)
             {

@@ -41,15 +41,17 @@ namespace MireRex.Library.Mail
 
         public string ID { set { _id = value; } get { return _id; } }
 
-        internal Attachment GetUpdatedAttachment()
+        internal System.Net.Mail.Attachment GetUpdatedAttachment()
         {
-            Attachment attachment = null;
+            System.Net.Mail.Attachment attachment = null;
             StreamHelper utilities = null;
             try
             {
                 utilities = new StreamHelper();
                 // The field is passed by ref, so the helper may replace the stored byte array.
-                attachment = new Attachment(utilities.GetStream(ref _data), Name);
+                attachment = new System.Net.Mail.Attachment(utilities.GetStream(ref _data), Name);
+                // The body refers to the item by its name (Mailer.Send puts the name in place of the ID).
+                attachment.ContentId = Name;
             }
             catch (Exception)
             {

@@ -410,7 +410,7 @@ namespace MireRex.Library.Mail
                 message.IsBodyHtml = IsBodyHTML;
                 message.Body = Message; 
                 
-                if(IsBodyHTML==false)
+                if(IsBodyHTML==true)
                 {
                     if (_embedItems != null)
                     {
@@ -622,7 +622,7 @@ namespace MireRex.Library.Mail
                         elrecipient.Add(element);
 
                         element = new System.Xml.Linq.XElement("ContentId");
-                        element.Value = item.ContentId;
+                        element.Value = item.ContentId ?? "";
                         elrecipient.Add(element);
 
                         element = new System.Xml.Linq.XElement("Data");

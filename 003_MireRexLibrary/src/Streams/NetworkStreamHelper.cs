@@ -55,7 +55,7 @@ namespace MireRex.Library.Streams
             try
             {
                 //Variable initialization.
-                buffer = new byte[8000];
+                buffer = new byte[bufferSize];
                 packages = new List<byte[]>();
 
                 //Sets the position indicator at the beginning.
@@ -89,6 +89,11 @@ namespace MireRex.Library.Streams
                 if (packages.Count > 0)
                 {
                     buffer = joinPackages(ref packages);
+                }
+                else
+                {
+                    // The peer has closed: nothing was read.
+                    buffer = new byte[0];
                 }
             }
             catch (Exception ex)

@@ -5,6 +5,8 @@ using NetMailer = System.Net.Mail;
 using System.Xml.Linq;
 using MireRex.Library.Encoding;
 using System.Text;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Defines space of common enumerators, methods and classes in the MireRexs SMTP Redirect Library.
@@ -56,12 +58,12 @@ namespace MireRex.SMTPRedirect.Common.Mail
         /// <summary>
         /// Defines the custom messaging encoder.
         /// </summary>
-        private Encoding _messageEncoding = null;
+        private Encoding _messageEncoding = System.Text.Encoding.UTF8;
 
         /// <summary>
         /// Defines the message type.
         /// </summary>
-        private TransferEncoding _transferEncoding = TransferEncoding.Base64;
+        private TransferEncoding _transferEncoding = TransferEncoding.SevenBit;
 
         /// <summary>
         /// Defines the message transfer encoder.
@@ -181,6 +183,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
                 this.ParseBody(Data);
                 this.ParseAttachments(Data);
                 this.ParsePriority(Data);
+                this.ParseReadNotification(Data);
             }
             catch (Exception ex)
             {
@@ -345,7 +348,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
                     if (PartialMailData.IndexOf("<") > 0)
                     {
                         DisplayName = PartialMailData.Substring(0, PartialMailData.IndexOf("<") - 1).Replace("'", "").Replace("\"", "").Trim();
-                        EmailAddress = PartialMailData.Replace(DisplayName, "").Trim().Replace("<", "").Replace(">", "").Replace("'", "").Replace("\"", "").Trim();
+                        EmailAddress = PartialMailData.Substring(PartialMailData.IndexOf("<")).Trim().Replace("<", "").Replace(">", "").Replace("'", "").Replace("\"", "").Trim();
                         DisplayName = DisplayName.Replace("\"", "").Trim();
                         item = new Recipient(DisplayName, EmailAddress, Type);
                     }
@@ -383,7 +386,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
                     if (PartialMailData.IndexOf("<") > 0)
                     {
                         DisplayName = PartialMailData.Substring(0, PartialMailData.IndexOf("<") - 1).Replace("'", "").Replace("\"", "").Trim();
-                        EmailAddress = PartialMailData.Replace(DisplayName, "").Trim().Replace("<", "").Replace(">", "").Replace("'", "").Replace("\"", "").Trim();
+                        EmailAddress = PartialMailData.Substring(PartialMailData.IndexOf("<")).Trim().Replace("<", "").Replace(">", "").Replace("'", "").Replace("\"", "").Trim();
                         DisplayName = DisplayName.Replace("\"", "").Trim();
                         item = new SimpleRecipient(EmailAddress);
                     }
@@ -420,11 +423,11 @@ namespace MireRex.SMTPRedirect.Common.Mail
 
                 if (base.IsBodyHTML)
                 {
-                    temp = temp.Substring(temp.IndexOf("\r\nContent-Transfer-Encoding:", temp.IndexOf("content-type:text/html") + 22) + ("\r\nContent-Transfer-Encoding:".Length));
+                    temp = temp.Substring(temp.IndexOf("\r\n\r\n", Math.Max(temp.IndexOf("content-type:text/html"), 0)) + 2);
                 }
                 else
                 {
-                    temp = temp.Substring(temp.IndexOf("\r\nContent-Transfer-Encoding:", temp.IndexOf("content-type:text/plain") + 23) + ("\r\nContent-Transfer-Encoding:".Length));
+                    temp = temp.Substring(temp.IndexOf("\r\n\r\n", Math.Max(temp.IndexOf("content-type:text/plain"), 0)) + 2);
                 }
 
                 temp = temp.Substring(temp.IndexOf("\r\n") + 2);
@@ -452,7 +455,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
                 {
                     _qpConverter = new QuotedPrintableConverter();
 
-                    temp = temp.Replace("=\r\n", "\r\n");
+                    temp = temp.Replace("=\r\n", "");
 
                     _body = _qpConverter.Decode(temp, MessageEncoding);
                 }
@@ -555,7 +558,8 @@ namespace MireRex.SMTPRedirect.Common.Mail
             {
                 if (Data.Contains("From:"))
                 {
-                    temp = Data.Substring(Data.IndexOf("From:"), Data.IndexOf("Subject:", Data.IndexOf("From:")) - 1 - Data.IndexOf("From:"));
+                    // The From, To, Cc and Reply-To header lines (with their folded lines), in whatever order the client wrote them.
+                    temp = string.Join("\n", Regex.Matches(Data.Substring(0, Data.IndexOf("\r\n\r\n")), @"^(From|To|Cc|Reply-To):[^\r\n]*(\r\n[ \t][^\r\n]*)*", RegexOptions.Multiline).Cast<Match>().Select(match => match.Value));
                     temp = temp.Trim();
 
                     if (temp.ToLower().Contains("x-priority:"))
@@ -609,13 +613,13 @@ namespace MireRex.SMTPRedirect.Common.Mail
 
                     if (temp.ToLower().Contains("subject:"))
                     {
-                        if (temp.Substring(temp.IndexOf("Subject-ID:")).Contains("\r\n"))
+                        if (temp.Substring(temp.IndexOf("Subject:")).Contains("\r\n"))
                         {
                             unusedTags = temp.Substring(temp.IndexOf("Subject:"), temp.IndexOf("\r\n", temp.IndexOf("Subject:")) - temp.IndexOf("Subject:") + 2);
                         }
                         else
                         {
-                            unusedTags = temp.Substring(temp.IndexOf("Subject-ID:"));
+                            unusedTags = temp.Substring(temp.IndexOf("Subject:"));
                         }
                         temp = temp.Replace(unusedTags, "");
                     }
@@ -758,7 +762,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
 
                         if (temp.Contains(";"))
                         {
-                            temp = temp.Substring(0, temp.IndexOf(";") - 1);
+                            temp = temp.Substring(0, temp.IndexOf(";"));
                         }
                     }
                     else {
@@ -768,7 +772,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
 
                         if (temp.Contains(";"))
                         {
-                            temp = temp.Substring(0, temp.IndexOf(";") - 1);
+                            temp = temp.Substring(0, temp.IndexOf(";"));
                         }
                     }
 

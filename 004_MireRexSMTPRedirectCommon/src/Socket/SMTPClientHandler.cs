@@ -162,10 +162,12 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                                 if (clientAnswer.Contains("DATA") == true) {
                                     this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_CONTENT_REQUEST);
 
-                                    clientAnswer = "XXXXXXXXXXX";
                                     mimeMessage = new StringBuilder();
-                                    while (clientAnswer.Substring(clientAnswer.Length - 5) != "\r\n.\r\n") {
+                                    while (mimeMessage.Length < 5 || mimeMessage.ToString(mimeMessage.Length - 5, 5) != "\r\n.\r\n") {
                                         this.readAnswers(ref ntsServer, out clientAnswer);
+                                        if (clientAnswer.Length == 0) {
+                                            throw new System.IO.IOException("The client closed the connection before the end of DATA.");
+                                        }
                                         mimeMessage.Append(clientAnswer);
                                     }
                                     this._message.ParseData(mimeMessage.ToString());
@@ -221,7 +223,7 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                     for (int iIdn = 0; iIdn < currentRecipients.Count; iIdn++) {
                         currentRecipients[iIdn] = currentRecipients[iIdn].Replace("RCPT TO:", "").Trim();
                         if (this._message.Recipients.Find(item => ((MailAddress)item).Address == currentRecipients[iIdn].Replace("<", "").Replace(">", "")) == null) {
-                            this._message.Recipients.Add(new MireRex.Library.Mail.Recipient(currentRecipients[iIdn].Trim().Replace("<", "").Replace(">", "")));
+                            this._message.Recipients.Add(new MireRex.Library.Mail.Recipient(currentRecipients[iIdn].Trim().Replace("<", "").Replace(">", ""), MireRex.Library.Mail.Recipient.RecipientType.BCC));
                         }
                         this.writeMessage(ref ntsServer, string.Format(ExtendedSMTPCommands.DEFAULT_RECIPIENT_ADDED, currentRecipients[iIdn]));
 
