@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace MireRex.Tests
@@ -28,6 +29,44 @@ namespace MireRex.Tests
                 try { return new Smtp(new TcpClient("localhost", port)); }
                 catch (SocketException) when (attempt < 100) { Thread.Sleep(100); }
             }
+        }
+
+        /// <summary>
+        /// Sends one mail as a client of the relay does (EHLO, AUTH LOGIN, MAIL FROM, RCPT TO,
+        /// DATA), and returns the answer to the end of the data.
+        /// </summary>
+        public static string Send(int port, string login, string from, string[] recipients, string data)
+        {
+            using (var smtp = Connect(port))
+            {
+                smtp.Expect("220");
+                smtp.Command("EHLO tests"); smtp.Expect("250-"); smtp.Expect("250-"); smtp.Expect("250 ");
+                smtp.Command("AUTH LOGIN"); smtp.Expect("334");
+                smtp.Command(Convert.ToBase64String(Encoding.ASCII.GetBytes(login))); smtp.Expect("334");
+                smtp.Command(Convert.ToBase64String(Encoding.ASCII.GetBytes("secret"))); smtp.Expect("235");
+                smtp.Command("MAIL FROM:<" + from + ">"); smtp.Expect("250");
+                foreach (var recipient in recipients) { smtp.Command("RCPT TO:<" + recipient + ">"); smtp.Expect("250"); }
+                smtp.Command("DATA"); smtp.Expect("354");
+                smtp._writer.Write(data.Replace("\n", "\r\n").Replace("\r\r\n", "\r\n"));
+                // The end of the data comes on its own, as a client that flushes its body first sends it.
+                Thread.Sleep(100);
+                smtp.Command(".");
+                string answer = smtp.ReadLine();
+                if (answer.StartsWith("250")) { smtp.Command("QUIT"); smtp.Expect("221"); }
+                return answer;
+            }
+        }
+
+        public void Command(string line)
+        {
+            _writer.WriteLine(line);
+        }
+
+        public void Expect(string start)
+        {
+            string line = ReadLine();
+            if (line == null || !line.StartsWith(start))
+                throw new InvalidOperationException("Expected " + start + ", got: " + line);
         }
 
         public string ReadLine()
