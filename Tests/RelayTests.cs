@@ -173,8 +173,10 @@ namespace MireRex.Tests
                 smtp.Command("Subject: cut short");
             }
 
-            for (int i = 0; i < 100 && !_relay.Errors.Any(e => e.InnerException is IOException); i++) Thread.Sleep(100);
-            Assert.Contains(_relay.Errors, e => e.InnerException is IOException);
+            bool ended = false;
+            for (int i = 0; i < 100 && !ended; i++, Thread.Sleep(100))
+                lock (_relay.Errors) ended = _relay.Errors.Any(e => e.InnerException is IOException);
+            Assert.True(ended);
         }
     }
 }

@@ -918,7 +918,7 @@ namespace MireRex.SMTPRedirect.Console
             // pgbLogDatabaseCreation
             // 
             this.pgbLogDatabaseCreation.Location = new System.Drawing.Point(153, 166);
-            this.pgbLogDatabaseCreation.Maximum = 21;
+            this.pgbLogDatabaseCreation.Maximum = 19;
             this.pgbLogDatabaseCreation.Name = "pgbLogDatabaseCreation";
             this.pgbLogDatabaseCreation.Size = new System.Drawing.Size(621, 17);
             this.pgbLogDatabaseCreation.TabIndex = 12;

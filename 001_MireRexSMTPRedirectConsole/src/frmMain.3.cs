@@ -636,6 +636,7 @@ namespace MireRex.SMTPRedirect.Console
                 }
                 else
                 {
+                    rdoLogBySQL.Enabled = false;
                     txtLogSQLServer.Enabled = false;
                     txtLogSQLPort.Enabled = false;
                     txtLogSQLInstance.Enabled = false;
@@ -651,6 +652,7 @@ namespace MireRex.SMTPRedirect.Console
                     btnLogCreateDatabase.Enabled = false;
                     pgbLogDatabaseCreation.Enabled = false;
 
+                    rdoLogByXML.Enabled = false;
                     txtLogXMLPath.Enabled = false;
                     btnLogXMLFind.Enabled = false;
                 }

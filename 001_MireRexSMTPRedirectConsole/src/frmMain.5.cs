@@ -67,7 +67,7 @@ namespace MireRex.SMTPRedirect.Console
                 #endregion
                 else
                 {
-                    // One step is counted per script, eighteen in all including the
+                    // One step is counted per script, nineteen in all including the
                     // create-database step. The bar's Maximum must match that count or the
                     // increments overrun it.
                     pgbLogDatabaseCreation.Value = 0;
@@ -665,6 +665,12 @@ namespace MireRex.SMTPRedirect.Console
                 #endregion
 
                 #endregion
+
+                // A master switch loaded unchanged fires no event, so its handler sets the
+                // controls under it here, after the type handlers the loading fired.
+                this.ActivateAuthentication_CheckedChanged(null, null);
+                this.ActivateDestinationPermission_CheckedChanged(null, null);
+                this.ActivateLog_CheckedChanged(null, null);
             }
             catch (Exception LauchException)
             {

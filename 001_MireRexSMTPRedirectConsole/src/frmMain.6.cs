@@ -374,15 +374,14 @@ namespace MireRex.SMTPRedirect.Console
                 // radio button choose
                 if ( rdoAllowUsersList.Checked == true)
                 {
-                    // When rdoAllowUsersList is checked the stored value is "Domain", and
-                    // otherwise it is "List". Whatever reads AllowUsersFrom depends on this exact
-                    // mapping, so changing the strings or the branches changes which mode the
-                    // service applies.
-                    _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "Domain";
+                    // When rdoAllowUsersList is checked the stored value is "List", and
+                    // otherwise it is "Domain", as the console, the service and the report
+                    // manager read AllowUsersFrom.
+                    _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "List";
                 }
                 else
                 {
-                    _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "List";
+                    _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "Domain";
                 }
 
                 // domain
@@ -444,12 +443,12 @@ namespace MireRex.SMTPRedirect.Console
                 if ( rdoAllowUsersList.Checked == true)
                 {
                     // This is the same mapping as in SaveSenderPermissionTab: rdoAllowUsersList
-                    // checked stores "Domain", otherwise "List".
-                    _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "Domain";
+                    // checked stores "List", otherwise "Domain".
+                    _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "List";
                 }
                 else
                 {
-                    _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "List";
+                    _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "Domain";
                 }
 
                 // domain
@@ -479,9 +478,7 @@ namespace MireRex.SMTPRedirect.Console
         {
             try
             {
-                // The ActivateLog setting is taken from chkActivateSenderControl, so it follows
-                // the sender-control checkbox and not any control on the log tab.
-                _config.GetItem("Log").GetSubItem("ActivateLog").Value               = chkActivateSenderControl.Checked.ToString();
+                _config.GetItem("Log").GetSubItem("ActivateLog").Value               = chkActivateLog.Checked.ToString();
                 _config.GetItem("Log").GetSubItem("SaveAttachments").Value = chkLogSaveAttachments.Checked.ToString();
 
                 // SQL
@@ -952,7 +949,7 @@ namespace MireRex.SMTPRedirect.Console
                 if ( chkActivateDestinationControl.Checked == true && chkActivateDestinationPermissionAllowedDomainList.Checked == true )
                 {
                     // validation leave boxes red
-                    if ( txtDestinationPermissionAllowedDomain.Text.Trim().Length < 3 )
+                    if ( txtDestinationPermissionAllowedDomain.Text.Trim().Length < 4 )
                     {
                         if ( rdoDefaultLanguageEN.Checked == true )
                         {
