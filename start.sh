@@ -2,6 +2,7 @@
 # Starts one program from bin/ (build it first with ./build-and-test.sh):
 #   ./start.sh service   the relay under mono-service; stop it with: kill $(cat bin/service.lock)
 #   ./start.sh console   the configuration console (on an Xvfb display when DISPLAY is not set)
+#   ./start.sh reports   the report manager (likewise)
 set -euo pipefail
 cd "$(dirname "$0")/bin"
 export MONO_IOMAP=all
@@ -13,5 +14,6 @@ gui() { if [ -n "${DISPLAY:-}" ]; then mono "$@"; else xvfb-run -a mono "$@"; fi
 case "${1:-}" in
     service) mono-service -l:"$PWD/service.lock" -d:"$PWD" MireRex.SMTPRedirect.Service.exe ;;
     console) gui MireRex.SMTPRedirect.Console.exe ;;
-    *) echo "usage: $0 service|console" >&2; exit 2 ;;
+    reports) gui MireRex.SMTPRedirect.ResportManager.exe ;;
+    *) echo "usage: $0 service|console|reports" >&2; exit 2 ;;
 esac

@@ -12,21 +12,14 @@ using Xunit;
 namespace MireRex.Tests
 {
     /// <summary>The configuration console, driven through the real frmMain on the shipped settings.</summary>
-    public class ConsoleTests : IDisposable
+    public class ConsoleTests : SettingsFileTests
     {
         private static readonly Lazy<SmtpSink> RealSmtp = new Lazy<SmtpSink>(() => new SmtpSink(2603));
-        private readonly string _settingsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "binary.mmcfg");
-        private readonly string _shippedSettings;
         private frmMain _form;
 
-        public ConsoleTests()
+        public override void Dispose()
         {
-            _shippedSettings = File.ReadAllText(_settingsFile);
-        }
-
-        public void Dispose()
-        {
-            File.WriteAllText(_settingsFile, _shippedSettings);
+            base.Dispose();
             if (_form != null) _form.Dispose();
         }
 
@@ -174,7 +167,7 @@ namespace MireRex.Tests
 
             Assert.Equal(new[] { "Configuration Saved with success." }, FormDriver.Call(_form, "btnApplayAllChanges_Click", null, EventArgs.Empty));
 
-            string saved = File.ReadAllText(_settingsFile);
+            string saved = File.ReadAllText(SettingsFile);
             Assert.DoesNotContain("smtp-secret", saved);
             Assert.DoesNotContain("sql-secret", saved);
             typeof(MMSMTPService).GetMethod("LoadConfiguration", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new MMSMTPService(), null);
@@ -203,10 +196,11 @@ namespace MireRex.Tests
         [Fact]
         public void ControlsUnderASwitchThatIsOffAreDisabled()
         {
-            var settings = new MMConfigurationManager();
-            settings.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "Domain";
-            settings.GetItem("Log").GetSubItem("ActivateLog").Value = "False";
-            settings.Save();
+            EditSettings(settings =>
+            {
+                settings.GetItem("Permission").GetSubItem("AllowUsersFrom").Value = "Domain";
+                settings.GetItem("Log").GetSubItem("ActivateLog").Value = "False";
+            });
             Open();
 
             Assert.False(Control<TextBox>("txtPermissionDomainName").Enabled);

@@ -1014,14 +1014,13 @@ namespace MireRex.SMTPRedirect.ResportManager
                         txtDatesEndDate.BackColor = Constants.ERROR;
                         txtDatesEndHour.BackColor = Constants.ERROR;
                     }
-
-                }
-                else
-                {
-                    txtDatesStartDate.BackColor = Constants.NO_ERROR;
-                    txtDatesStartHour.BackColor = Constants.NO_ERROR;
-                    txtDatesEndDate.BackColor = Constants.NO_ERROR;
-                    txtDatesEndHour.BackColor = Constants.NO_ERROR;
+                    else
+                    {
+                        txtDatesStartDate.BackColor = Constants.NO_ERROR;
+                        txtDatesStartHour.BackColor = Constants.NO_ERROR;
+                        txtDatesEndDate.BackColor = Constants.NO_ERROR;
+                        txtDatesEndHour.BackColor = Constants.NO_ERROR;
+                    }
                 }
 
             }
@@ -1070,17 +1069,15 @@ namespace MireRex.SMTPRedirect.ResportManager
                 sbDate = new StringBuilder();
 
                 // For English, the date box is read as MM/dd/yyyy. Year is the text after the last
-                // slash, and month is the text before the first slash. The day length is
-                // LastIndexOf("/") - 3, which equals two characters only when the month part is
-                // two digits. For example, "03/07/2024" has slashes at 2 and 5, so the day is
-                // Substring(3, 2) = "07".
+                // slash, month is the text before the first slash, and day is the text between the
+                // two slashes. For example, "3/17/2024" gives month "3" and day "17".
                 if (_languageENUS)
                 {
                     sbDate.Append(Date.Text.Substring(Date.Text.LastIndexOf("/") + 1)); //year
                     sbDate.Append("-");
                     sbDate.Append(Date.Text.Substring(0, Date.Text.IndexOf("/"))); //month
                     sbDate.Append("-");
-                    sbDate.Append(Date.Text.Substring(Date.Text.IndexOf("/") + 1, ((Date.Text.LastIndexOf("/")) - 3))); //day
+                    sbDate.Append(Date.Text.Substring(Date.Text.IndexOf("/") + 1, (Date.Text.LastIndexOf("/") - Date.Text.IndexOf("/") - 1))); //day
                     sbDate.Append(" ");
                     // The hour is padded to two digits. For example, "9" becomes "09". A
                     // non-numeric or empty hour throws here, and ValidateDate turns that into a
@@ -1089,12 +1086,11 @@ namespace MireRex.SMTPRedirect.ResportManager
                 }
                 else
                 {
-                    // For Portuguese, the date box is read as dd/MM/yyyy. The same fixed length of
-                    // LastIndexOf("/") - 3 gives the month, so the day part must be two digits.
-                    // For example, "07/03/2024" gives month "03" and day "07".
+                    // For Portuguese, the date box is read as dd/MM/yyyy: the month is the text
+                    // between the two slashes. For example, "5/12/2024" gives month "12" and day "5".
                     sbDate.Append(Date.Text.Substring(Date.Text.LastIndexOf("/") + 1)); //year
                     sbDate.Append("-");
-                    sbDate.Append(Date.Text.Substring((Date.Text.IndexOf("/") + 1), ((Date.Text.LastIndexOf("/")) - 3))); //month
+                    sbDate.Append(Date.Text.Substring((Date.Text.IndexOf("/") + 1), (Date.Text.LastIndexOf("/") - Date.Text.IndexOf("/") - 1))); //month
                     sbDate.Append("-");
                     sbDate.Append(Date.Text.Substring(0, Date.Text.IndexOf("/"))); //day
                     sbDate.Append(" ");
@@ -1520,7 +1516,7 @@ namespace MireRex.SMTPRedirect.ResportManager
                                            (_languageENUS ? "Message Date Code" : "Código de Data da Mensagem:"),
                                            (_languageENUS ? "Priority" : "Prioridade"),
                                            (_languageENUS ? "Read Notification:" : "Notificação de Leitura:"),
-                                           (_languageENUS ? "Delivery Notification:" : "Notificação de Leitura"),
+                                           (_languageENUS ? "Delivery Notification:" : "Notificação de Entrega:"),
                                            (_languageENUS ? "Recipient Code" : "Código do Destinatário"),
                                            (_languageENUS ? "Type" : "Tipo"),
                                            "E-Mail",
@@ -1824,7 +1820,7 @@ namespace MireRex.SMTPRedirect.ResportManager
 
                 // The four captions follow the same order as the ByDestination columns.
                 dsReprot.Captions.Rows.Add((_languageENUS ? "Sent Date" : "Data de Envio"),
-                                           (_languageENUS ? "E-Mail Domain" : "Domínio do Remetente"),
+                                           (_languageENUS ? "E-Mail Domain" : "Domínio do Destinatário"),
                                            (_languageENUS ? "Size(MB)" : "Tam.(MB)"),
                                            (_languageENUS ? "Qtty" : "Qtde")
                                           );
@@ -2019,8 +2015,8 @@ namespace MireRex.SMTPRedirect.ResportManager
         #region - Get Report Tab 3
 
         /// <summary>
-        /// Returns the login part of each checked user, meaning the text before " - ". Entries
-        /// without " - " are skipped. The result is null when sender control is off, or when all or
+        /// Returns the login part of each checked user, meaning the text before " - " (a directory
+        /// user), or the whole entry (a login of the user list). The result is null when sender control is off, or when all or
         /// none of the users are checked, and null means no sender filter is applied.
         /// </summary>
         private List<String> GetReportOriginatingUsers()
@@ -2044,8 +2040,8 @@ namespace MireRex.SMTPRedirect.ResportManager
                             if (tempUser.Contains(" - "))
                             {
                                 tempUser = tempUser.Substring(0, tempUser.IndexOf(" - "));
-                                returnValue.Add(tempUser);
                             }
+                            returnValue.Add(tempUser);
                         }
                     }
 

@@ -59,10 +59,11 @@ namespace MireRex.Library.SQL
         }
 
         /// <summary>
-        /// Zero is written out as "Connection Timeout=0". In ADO.NET that means the connection
-        /// waits without a time limit.
+        /// Starts at ADO.NET's own 15 seconds, so an unreachable server fails instead of being
+        /// waited for. Zero is written out as "Connection Timeout=0", which in ADO.NET means the
+        /// connection waits without a time limit.
         /// </summary>
-        private int _connectionTimeout = 0;
+        private int _connectionTimeout = 15;
         public int ConnectionTimeout
         {
             get { return _connectionTimeout; }

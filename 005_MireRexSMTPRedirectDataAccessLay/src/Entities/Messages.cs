@@ -1815,8 +1815,8 @@ VALUES ({0}, '{1}', {2}, {3}, {4});",
 		}
 
 		/// <summary>
-		/// This is an exact match on the sender address. The SQL path instead uses a prefix LIKE,
-		/// so results can differ between the two sources. An empty list accepts every file.
+		/// Each entry matches the start of the sender address (a login matches its address), as
+		/// the SQL path's prefix LIKE does. An empty list accepts every file.
 		/// </summary>
 		private Boolean FilterOriginatingUsers(ref XElement xmlFile, ref List<String> OriginatingUsers) {
 			Boolean _return = true;
@@ -1829,7 +1829,7 @@ VALUES ({0}, '{1}', {2}, {3}, {4});",
 						.Element("Mailer")
 						.Element("RealSender")
 						.Element("Address");
-					if(OriginatingUsers.Find(item => item == originatingUsers.Value) == null) {
+					if(OriginatingUsers.Find(item => originatingUsers.Value.StartsWith(item, StringComparison.OrdinalIgnoreCase)) == null) {
 						_return = false;
 					}
 				}
@@ -1853,10 +1853,12 @@ VALUES ({0}, '{1}', {2}, {3}, {4});",
 						.Element("Mailer")
 						.Element("Recipients");
 					destinations = recipients.Elements();
+					// As the SQL path: kept when any recipient's address ends with a listed domain.
+					_return = false;
 					foreach(var iterator in destinations) {
-						if(iterator.Name == "Recipient" && _return) {
-							if(DestinationEMailDomains.Find(item => item == iterator.Element("Address").Value.Substring(iterator.Element("Address").Value.IndexOf("@") + 1).ToLower()) == null) {
-								_return = false;
+						if(iterator.Name == "Recipient" && !_return) {
+							if(DestinationEMailDomains.Find(item => iterator.Element("Address").Value.ToLower().EndsWith(item)) != null) {
+								_return = true;
 							}
 						}
 					}
@@ -1930,6 +1932,8 @@ VALUES ({0}, '{1}', {2}, {3}, {4});",
 				objSQLUtility = new Utility();
 				_return.Code = currentMessageCode;
 				_return.DateCode = currentMessageDateCode;
+				_return.IsSourceXML = this.IsSourceXML;
+				_return.IsReportLanguageEN = this.IsReportLanguageEN;
 
 				#region Message Information
 				#region SenderEMail

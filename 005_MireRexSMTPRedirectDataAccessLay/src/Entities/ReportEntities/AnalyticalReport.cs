@@ -648,6 +648,7 @@ ORDER BY
             try
             {
                 ReturnData = new List<AnalyticalReport>();
+                this.IsReportLanguageEN = IsReportLanguageEN;
 
                 MessagesData = new Messages().GetData(IsHTMLBody: IsHTMLBody, Subject: Subject, HandShakeStatus: HandShakeStatus, AuthenticationStatus: AuthenticationStatus,
                     RecipientsAllowedStatus: RecipientsAllowedStatus, ConsistencyStatus: ConsistencyStatus, StartSentDate: StartSentDate,
@@ -862,7 +863,8 @@ ORDER BY
                             SenderEmail = message.SenderEmail,
                             SentDate = message.SentDateOnlyDateParty,
                             Quantity = 1,
-                            Size = 0                            
+                            Size = 0,
+                            IsReportLanguageEN = this._isReportLanguageEN
                         });
 
                         //Setting Size value.

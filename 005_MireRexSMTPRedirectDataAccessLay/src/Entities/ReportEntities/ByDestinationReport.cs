@@ -630,6 +630,7 @@ ORDER BY
             try
             {
                 v_ReturnValue = new List<ByDestinationReport>();
+                this.IsReportLanguageEN = IsReportLanguageEN;
                 // Attachments are loaded without their bytes, because ParseXML counts one row per
                 // destination and sums attachment sizes per message.
                 v_MessagesData = new Messages().GetData(
@@ -872,14 +873,13 @@ ORDER BY
                         }
                         else
                         {
-                            // New rows don't copy IsReportLanguageEN, so FormatedSentDate uses the
-                            // default month-first order for them.
                             ReturnData.Add(new ByDestinationReport()
                             {
                                 DestinationDomain = destination.Recipient.EMailDomain,
                                 SentDate = message.SentDateOnlyDateParty,
                                 Quantity = 1,
-                                Size = 0
+                                Size = 0,
+                                IsReportLanguageEN = _isReportLanguageEN
                             });
 
                             foreach (MessageAttachments attachment in message.Attachments)
