@@ -159,6 +159,18 @@ namespace MireRex.Tests
         }
 
         [Fact]
+        public void SqlLogWithNoServerLeavesTheRelayRelaying()
+        {
+            Parameters.LOG_ACTIVATE_LOG = true;
+            Parameters.LOG_TYPE_SQL = true;
+            Parameters.LOG_SQL_SERVER = new MireRex.Library.SQL.ConnectionString { Server = "sqlserver.invalid", Database = "MireRexLog", TrustedConnection = true };
+
+            Assert.StartsWith("250 ", Send("alice", Mail("sql logged"), "bob@example.com"));
+            _relay.Sink.WaitFor("sql logged");
+            Assert.StartsWith("250 ", Send("alice", Mail("after sql log"), "bob@example.com"));
+        }
+
+        [Fact]
         public void ClientThatDropsDuringDataEndsItsSession()
         {
             using (var smtp = Smtp.Connect(RelayFixture.Port))
