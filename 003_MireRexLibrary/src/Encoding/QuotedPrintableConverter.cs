@@ -54,7 +54,6 @@ namespace MireRex.Library.Encoding
         public string Decode(string Value, System.Text.Encoding EncodingObject)
         {
             Regex r = null;
-            MatchCollection ms = null;
             try
             {                
                 r = new Regex(@"(=[0-9A-Z]{2}){1,}", RegexOptions.Multiline);

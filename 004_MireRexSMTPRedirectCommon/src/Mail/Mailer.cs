@@ -455,8 +455,6 @@ namespace MireRex.SMTPRedirect.Common.Mail
                 {
                     _qpConverter = new QuotedPrintableConverter();
 
-                    temp = temp.Replace("=\r\n", "");
-
                     _body = _qpConverter.Decode(temp, MessageEncoding);
                 }
             }
