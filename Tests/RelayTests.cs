@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Xml.Linq;
 using MireRex.SMTPRedirect.Common.Service;
 using MireRex.SMTPRedirect.Common.Socket;
@@ -151,7 +150,7 @@ namespace MireRex.Tests
             Assert.StartsWith("250 ", answer);
             string hourFolder = Path.Combine(folder, DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("HH"));
             // The file is named after the login ("logger" in base64).
-            for (int i = 0; i < 100 && !(Directory.Exists(hourFolder) && Directory.GetFiles(hourFolder, "*_bG9nZ2Vy.xml").Any()); i++) Thread.Sleep(100);
+            Wait.Until(() => Directory.Exists(hourFolder) && Directory.GetFiles(hourFolder, "*_bG9nZ2Vy.xml").Any());
             var mailer = XElement.Load(Directory.GetFiles(hourFolder, "*_bG9nZ2Vy.xml").Single()).Element("Library").Element("Mailer");
             Assert.Equal("two attachments", mailer.Element("Subject").Value);
             Assert.Equal(new[] { "notes.txt", "relatório de vendas.txt" }, mailer.Element("Attachments").Elements("Attachment").Select(a => a.Element("Name").Value).OrderBy(n => n));
@@ -185,10 +184,7 @@ namespace MireRex.Tests
                 smtp.Command("Subject: cut short");
             }
 
-            bool ended = false;
-            for (int i = 0; i < 100 && !ended; i++, Thread.Sleep(100))
-                lock (_relay.Errors) ended = _relay.Errors.Any(e => e.InnerException is IOException);
-            Assert.True(ended);
+            Assert.True(Wait.Until(() => { lock (_relay.Errors) return _relay.Errors.Any(e => e.InnerException is IOException); }));
         }
     }
 }

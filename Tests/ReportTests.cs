@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using CrystalDecisions.CrystalReports.Engine;
@@ -47,7 +46,7 @@ namespace MireRex.Tests
             Smtp.Send(2604, "mallory", "mallory@other.org", new[] { "eve@other.org" },
                 "From: Mallory <mallory@other.org>\nTo: eve@other.org\nSubject: third\n\nHello Eve.\n");
 
-            for (int i = 0; i < 100 && Files().Length < 3; i++) Thread.Sleep(100);
+            Wait.Until(() => Files().Length >= 3);
             listener.stop();
             Parameters.LOG_ACTIVATE_LOG = false;
         }

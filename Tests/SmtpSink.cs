@@ -29,10 +29,9 @@ namespace MireRex.Tests
         /// <summary>Waits up to 10 s for a message whose data contains the text.</summary>
         public Message WaitFor(string text)
         {
-            for (int i = 0; i < 100; i++, Thread.Sleep(100))
-                lock (_messages)
-                    foreach (var message in _messages)
-                        if (message.Data.Contains(text)) return message;
+            Message found = null;
+            if (Wait.Until(() => { lock (_messages) return (found = _messages.Find(message => message.Data.Contains(text))) != null; }))
+                return found;
             throw new TimeoutException("No message with: " + text);
         }
 
