@@ -9,4 +9,4 @@ export MONO_EVENTLOG_TYPE="local:$PWD/Tests/bin/eventlog"
 # The host's part: Windows always has this registry key, Mono's emulated registry does not.
 csharp -e 'Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\EventLog").Close();'
 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
-    Tests/bin/Debug/net48/MireRex.Tests.dll -parallel none "$@"
+    Tests/bin/Debug/net48/MireRex.Tests.dll -parallel none -noshadow "$@"

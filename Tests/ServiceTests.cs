@@ -13,11 +13,12 @@ namespace MireRex.Tests
     {
         private static bool _hostStarted;
 
-        /// <summary>Starts the service as the service host does: Main (which registers the event source), then OnStart.</summary>
+        /// <summary>Starts the service as the service host does: Main (which registers the event source), run with the
+        /// service's exe as the entry assembly, then OnStart.</summary>
         private static MMSMTPService Start()
         {
             if (!_hostStarted)
-                typeof(MMSMTPService).Assembly.EntryPoint.Invoke(null, null);
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(MMSMTPService).Assembly.Location);
             _hostStarted = true;
             var service = new MMSMTPService();
             Invoke(service, "OnStart", new object[] { new string[0] });
