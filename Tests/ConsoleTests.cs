@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MireRex.Library.Configuration;
+using MireRex.Library.SQL;
 using MireRex.SMTPRedirect.Common.Service;
 using MireRex.SMTPRedirect.Console;
 using MireRex.SMTPRedirect.Service;
@@ -191,6 +192,27 @@ namespace MireRex.Tests
             FormDriver.Call(_form, "btnLogApplyChanges_Click", null, EventArgs.Empty);
 
             Assert.Equal("False", new MMConfigurationManager().GetItem("Log").GetSubItem("ActivateLog").Value);
+        }
+
+        [Fact]
+        public void LogTabKeepsTheStoredSqlPasswordWhenSwitchedToWindowsAuthentication()
+        {
+            string stored = new ConnectionString { Server = "localhost", Database = "MireRexSMTPRedirect", SQLUserPassword = "sql-secret" }.SQLUserEncryptedPassword;
+            EditSettings(settings =>
+            {
+                settings.GetItem("Log").GetSubItem("SQLAuthenticationType").Value = "SQL";
+                settings.GetItem("Log").GetSubItem("SQLLogin").Value = "sa";
+                settings.GetItem("Log").GetSubItem("SQLPassword").Value = stored;
+            });
+            Open();
+            Control<RadioButton>("rdoLogSQLAuthenticationByWindows").Checked = true;
+
+            Assert.Equal(new[] { "Configuration Saved with success." }, FormDriver.Call(_form, "btnLogApplyChanges_Click", null, EventArgs.Empty));
+
+            var log = new MMConfigurationManager().GetItem("Log");
+            Assert.Equal("TrustedConnection", log.GetSubItem("SQLAuthenticationType").Value);
+            Assert.NotEqual("sql-secret", log.GetSubItem("SQLPassword").Value);
+            Assert.Equal("sql-secret", new ConnectionString { Server = "localhost", Database = "MireRexSMTPRedirect", SQLUserEncryptedPassword = log.GetSubItem("SQLPassword").Value }.SQLUserPassword);
         }
 
         [Fact]

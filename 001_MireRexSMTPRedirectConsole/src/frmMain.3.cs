@@ -37,8 +37,8 @@ namespace MireRex.SMTPRedirect.Console
             // fire the CheckedChanged handlers that relabel the form and set which controls are
             // enabled.
             DefaultEventAssociations();
-            LoadConfiguration();
             ObjectIniciation();
+            LoadConfiguration();
         }
 
         #endregion
