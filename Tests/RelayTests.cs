@@ -95,6 +95,49 @@ namespace MireRex.Tests
         }
 
         [Fact]
+        public void BodyEndsAtTheDelimiterOfItsPartOrAtTheEndOfAPlainMail()
+        {
+            // As Python's email package builds it: text and HTML alternatives and an attachment.
+            string pdf = Convert.ToBase64String(Enumerable.Range(0, 60).Select(i => (byte)i).ToArray());
+            string answer = Send("alice", "From: Alice <alice@example.org>\nTo: Bob <bob@example.com>\nSubject: python multipart\nMIME-Version: 1.0\n" +
+                "Content-Type: multipart/mixed; boundary=\"===============111==\"\n\n--===============111==\nContent-Type: multipart/alternative;\n boundary=\"===============222==\"\n\n" +
+                "--===============222==\nContent-Type: text/plain; charset=\"utf-8\"\nContent-Transfer-Encoding: 7bit\n\nPlain version.\n\n" +
+                "--===============222==\nContent-Type: text/html; charset=\"utf-8\"\nContent-Transfer-Encoding: 7bit\nMIME-Version: 1.0\n\n<p>HTML version.</p>\n\n--===============222==--\n\n" +
+                "--===============111==\nContent-Type: application/pdf\nContent-Transfer-Encoding: base64\nContent-Disposition: attachment; filename=\"report.pdf\"\nMIME-Version: 1.0\n\n" +
+                pdf + "\n\n--===============111==--\n", "bob@example.com");
+
+            Assert.StartsWith("250 ", answer);
+            var message = _relay.Sink.WaitFor("python multipart");
+            Assert.Contains("<p>HTML version.</p>", message.Data);
+            Assert.DoesNotContain("Plain version.", message.Data);
+            Assert.DoesNotContain("===============", message.Data);
+            Assert.Contains(pdf.Substring(0, 76) + "\r\n" + pdf.Substring(76) + "\r\n", message.Data);
+
+            Assert.StartsWith("250 ", Send("alice", Mail("plain reply") + "\n-----Original Message-----\nFrom: Bob\nearlier text\n", "bob@example.com"));
+            Assert.Contains("Hello Bob.\r\n\r\n-----Original Message-----\r\nFrom: Bob\r\nearlier text", _relay.Sink.WaitFor("plain reply").Data);
+        }
+
+        [Fact]
+        public void CommandWordsAreReadInAnyCase()
+        {
+            using (var smtp = Smtp.Connect(RelayFixture.Port))
+            {
+                smtp.Expect("220");
+                smtp.Command("ehlo tests"); smtp.Expect("250-"); smtp.Expect("250-"); smtp.Expect("250 ");
+                smtp.Command("auth login YWxpY2U="); smtp.Expect("334");
+                smtp.Command("c2VjcmV0"); smtp.Expect("235");
+                smtp.Command("mail FROM:<alice@example.org>"); smtp.Expect("250");
+                smtp.Command("rcpt to:<Bob@Example.com>"); smtp.Expect("250");
+                smtp.Command("data"); smtp.Expect("354");
+                smtp.Command("From: alice@example.org\r\nTo: Bob@Example.com\r\nSubject: lower case\r\n\r\nHello.\r\n.");
+                smtp.Expect("250");
+                smtp.Command("quit"); smtp.Expect("221");
+            }
+
+            Assert.Equal(new[] { "Bob@Example.com" }, _relay.Sink.WaitFor("lower case").Recipients);
+        }
+
+        [Fact]
         public void SenderOnTheUserListPassesAndAnotherIsRefused()
         {
             Parameters.PERMISSION_ACTIVATE_SENDER_CONTROL = true;
@@ -144,8 +187,8 @@ namespace MireRex.Tests
                 "Content-Type: multipart/mixed; boundary=\"----=_mix\"\n\n------=_mix\nContent-Type: text/plain; charset=ISO-8859-1; format=flowed\n" +
                 "Content-Transfer-Encoding: 7bit\n\nSee the two files.\n\n------=_mix\nContent-Type: text/plain; name=\"notes.txt\"\nContent-Transfer-Encoding: base64\n" +
                 "Content-Disposition: attachment; filename=\"notes.txt\"\n\nZmlyc3Q=\n\n------=_mix\n" +
-                "Content-Type: application/octet-stream; name=\"=?ISO-8859-1?Q?relat=F3rio=20de=20vendas.txt?=\"\nContent-Transfer-Encoding: base64\n" +
-                "Content-Disposition: attachment; filename=\"=?ISO-8859-1?Q?relat=F3rio=20de=20vendas.txt?=\"\n\nc2Vjb25k\n\n------=_mix--\n", "bob@example.com");
+                "Content-Type: application/octet-stream; name=\"=?ISO-8859-1?Q?relat=F3rio_de=20vendas.txt?=\"\nContent-Transfer-Encoding: base64\n" +
+                "Content-Disposition: attachment; filename=\"=?ISO-8859-1?Q?relat=F3rio_de=20vendas.txt?=\"\n\nc2Vjb25k\n\n------=_mix--\n", "bob@example.com");
 
             Assert.StartsWith("250 ", answer);
             string hourFolder = Path.Combine(folder, DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("HH"));

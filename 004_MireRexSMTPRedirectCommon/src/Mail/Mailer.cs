@@ -434,11 +434,15 @@ namespace MireRex.SMTPRedirect.Common.Mail
                 while (temp.Substring(0, 2) == "\r\n")
                     temp = temp.Substring(2);
 
-                if (temp.Contains("----"))
+                // The part ends at the next delimiter line of a boundary that the message declares.
+                foreach (Match boundary in Regex.Matches(Data, "boundary=\"?([^\";\\s]+)", RegexOptions.IgnoreCase))
                 {
-                    temp = temp.Substring(0, temp.IndexOf("----"));
+                    if (temp.Contains("--" + boundary.Groups[1].Value))
+                    {
+                        temp = temp.Substring(0, temp.IndexOf("--" + boundary.Groups[1].Value));
+                    }
                 }
-                else if (temp.Contains("\r\n.\r\n"))
+                if (temp.Contains("\r\n.\r\n"))
                 {
                     temp = temp.Substring(0, temp.IndexOf("\r\n.\r\n"));
                 }
@@ -955,7 +959,8 @@ namespace MireRex.SMTPRedirect.Common.Mail
                 if (attachmentPart.Contains("=?ISO-8859-1?Q?")) {
                     attachmentPart = attachmentPart.Substring(attachmentPart.IndexOf("=?ISO-8859-1?Q?") + ("=?ISO-8859-1?Q?").Length);
                     attachmentPart = attachmentPart.Substring(0, attachmentPart.LastIndexOf("?="));
-                    attachmentPart = _isoEncoder.DecodeHexadecimal(attachmentPart);
+                    // In the Q encoding an underscore stands for a space.
+                    attachmentPart = _isoEncoder.DecodeHexadecimal(attachmentPart.Replace("_", " "));
                 }
 
                 retVal = attachmentPart;

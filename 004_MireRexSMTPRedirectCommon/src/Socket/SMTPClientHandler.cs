@@ -5,6 +5,7 @@ using System.Net.Mail;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 using MireRex.Library.Streams;
@@ -113,7 +114,7 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                     this.writeMessage(ref ntsServer, string.Format(ExtendedSMTPCommands.DEFAULT_HANDSHAKE, this.ServerDomain));
 
                     this.readAnswers(ref ntsServer, out clientAnswer);
-                    if (clientAnswer.Contains("EHLO")) {
+                    if (clientAnswer.ToUpper().Contains("EHLO")) {
                         this.writeMessage(ref ntsServer, new string[] { string.Format(ExtendedSMTPCommands.DEFAULT_COMMUNICATION_INITIATION, this.ServerDomain, this.ClientIPAddess),
                                                                         ExtendedSMTPCommands.DEFAULT_AUTHENTICAITON_REQUEST,
                                                                         ExtendedSMTPCommands.DEFAULT_HELP });
@@ -144,8 +145,8 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                             }
                             this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_AUTHENTICATION_SUCCESS);
                             this.readAnswers(ref ntsServer, out clientAnswer);
-                            if (clientAnswer.Contains("MAIL FROM:") == true) {
-                                serverAnswer = clientAnswer.Substring(clientAnswer.IndexOf("FROM:") + 5);
+                            if (clientAnswer.ToUpper().Contains("MAIL FROM:") == true) {
+                                serverAnswer = clientAnswer.Substring(clientAnswer.ToUpper().IndexOf("FROM:") + 5);
                                 if (serverAnswer.Contains("\r\n")) {
                                     serverAnswer = serverAnswer.Substring(0, serverAnswer.IndexOf("\r\n") - 1);
                                 }
@@ -155,11 +156,11 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                                 this.writeMessage(ref ntsServer, string.Format(ExtendedSMTPCommands.DEFAULT_CONFIRMATION_FROM, ((MailAddress)this._message.RealSender).Address));
 
                                 this.readAnswers(ref ntsServer, out clientAnswer);
-                                while (clientAnswer.Contains("RCPT TO:") == true) {
+                                while (clientAnswer.ToUpper().Contains("RCPT TO:") == true) {
                                     this.parseRecipient(ref ntsServer, clientAnswer);
                                     this.readAnswers(ref ntsServer, out clientAnswer);
                                 }
-                                if (clientAnswer.Contains("DATA") == true) {
+                                if (clientAnswer.ToUpper().Contains("DATA") == true) {
                                     this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_CONTENT_REQUEST);
 
                                     mimeMessage = new StringBuilder();
@@ -175,7 +176,7 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                                     if (this._message.IsValid == true) {
                                         this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_FINALIZE);
                                         this.readAnswers(ref ntsServer, out clientAnswer);
-                                        if (clientAnswer.Contains("QUIT")) {
+                                        if (clientAnswer.ToUpper().Contains("QUIT")) {
                                             this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_QUIT);
                                         }
                                         try {
@@ -214,14 +215,14 @@ namespace MireRex.SMTPRedirect.Common.Socket {
         private void parseRecipient(ref NetworkStream ntsServer, string clientAnswer) {
             List<string> currentRecipients = null;
             try {
-                if (clientAnswer.Contains("RCPT TO:") == true) {
+                if (clientAnswer.ToUpper().Contains("RCPT TO:") == true) {
                     currentRecipients = new List<string>();
                     currentRecipients.AddRange(clientAnswer.Replace("\r", "").Split('\n'));
                     if (currentRecipients[currentRecipients.Count - 1].Trim().Length == 0) {
                         currentRecipients.RemoveAt(currentRecipients.Count - 1);
                     }
                     for (int iIdn = 0; iIdn < currentRecipients.Count; iIdn++) {
-                        currentRecipients[iIdn] = currentRecipients[iIdn].Replace("RCPT TO:", "").Trim();
+                        currentRecipients[iIdn] = Regex.Replace(currentRecipients[iIdn], "RCPT TO:", "", RegexOptions.IgnoreCase).Trim();
                         if (this._message.Recipients.Find(item => ((MailAddress)item).Address == currentRecipients[iIdn].Replace("<", "").Replace(">", "")) == null) {
                             this._message.Recipients.Add(new MireRex.Library.Mail.Recipient(currentRecipients[iIdn].Trim().Replace("<", "").Replace(">", ""), MireRex.Library.Mail.Recipient.RecipientType.BCC));
                         }
