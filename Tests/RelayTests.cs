@@ -47,6 +47,20 @@ namespace MireRex.Tests
             return Smtp.Send(RelayFixture.Port, login, "alice@example.org", recipients, data);
         }
 
+        /// <summary>Takes a session as alice (AUTH LOGIN with the login on its line) to DATA's 354, each command word written by words.</summary>
+        private static Smtp OpenData(Func<string, string> words, string recipient)
+        {
+            var smtp = Smtp.Connect(RelayFixture.Port);
+            smtp.Expect("220");
+            smtp.Command(words("EHLO") + " tests"); smtp.Expect("250-"); smtp.Expect("250-"); smtp.Expect("250 ");
+            smtp.Command(words("AUTH LOGIN") + " YWxpY2U="); smtp.Expect("334");
+            smtp.Command("c2VjcmV0"); smtp.Expect("235");
+            smtp.Command(words("MAIL FROM:") + "<alice@example.org>"); smtp.Expect("250");
+            smtp.Command(words("RCPT TO:") + "<" + recipient + ">"); smtp.Expect("250");
+            smtp.Command(words("DATA")); smtp.Expect("354");
+            return smtp;
+        }
+
         private static string Mail(string subject)
         {
             return "From: Alice <alice@example.org>\nTo: Bob <bob@example.com>\nSubject: " + subject + "\n\nHello Bob.\n";
@@ -120,15 +134,8 @@ namespace MireRex.Tests
         [Fact]
         public void CommandWordsAreReadInAnyCase()
         {
-            using (var smtp = Smtp.Connect(RelayFixture.Port))
+            using (var smtp = OpenData(word => word.ToLower(), "Bob@Example.com"))
             {
-                smtp.Expect("220");
-                smtp.Command("ehlo tests"); smtp.Expect("250-"); smtp.Expect("250-"); smtp.Expect("250 ");
-                smtp.Command("auth login YWxpY2U="); smtp.Expect("334");
-                smtp.Command("c2VjcmV0"); smtp.Expect("235");
-                smtp.Command("mail FROM:<alice@example.org>"); smtp.Expect("250");
-                smtp.Command("rcpt to:<Bob@Example.com>"); smtp.Expect("250");
-                smtp.Command("data"); smtp.Expect("354");
                 smtp.Command("From: alice@example.org\r\nTo: Bob@Example.com\r\nSubject: lower case\r\n\r\nHello.\r\n.");
                 smtp.Expect("250");
                 smtp.Command("quit"); smtp.Expect("221");
@@ -215,15 +222,8 @@ namespace MireRex.Tests
         [Fact]
         public void ClientThatDropsDuringDataEndsItsSession()
         {
-            using (var smtp = Smtp.Connect(RelayFixture.Port))
+            using (var smtp = OpenData(word => word, "bob@example.com"))
             {
-                smtp.Expect("220");
-                smtp.Command("EHLO tests"); smtp.Expect("250-"); smtp.Expect("250-"); smtp.Expect("250 ");
-                smtp.Command("AUTH LOGIN YWxpY2U="); smtp.Expect("334");
-                smtp.Command("c2VjcmV0"); smtp.Expect("235");
-                smtp.Command("MAIL FROM:<alice@example.org>"); smtp.Expect("250");
-                smtp.Command("RCPT TO:<bob@example.com>"); smtp.Expect("250");
-                smtp.Command("DATA"); smtp.Expect("354");
                 smtp.Command("Subject: cut short");
             }
 
