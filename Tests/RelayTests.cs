@@ -77,6 +77,10 @@ namespace MireRex.Tests
             Assert.Contains("Hello Bob\r\nsecond line", message.Data);
             Assert.Contains("To: bob@example.com", message.Data);
             Assert.DoesNotContain("X-Mailer", message.Data);
+
+            // A one-letter display name: the mail still goes out from the configured sender.
+            Assert.StartsWith("250 ", Send("alice", "From: J <j@example.org>\nTo: bob@example.com\nSubject: one letter\n\nHi\n", "bob@example.com"));
+            Assert.Contains("relay@localhost", _relay.Sink.WaitFor("one letter").Data);
         }
 
         [Fact]

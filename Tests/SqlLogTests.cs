@@ -39,5 +39,14 @@ namespace MireRex.Tests
             Assert.True(again.TrustedConnection);
             Assert.Equal(1433, again.Port);
         }
+
+        [Fact]
+        public void NamedInstanceWithoutAPortIsNotSentToTheDefaultPort()
+        {
+            var connection = new ConnectionString();
+            connection.Parse(@"Data Source=db.example.com\SQLEXPRESS;Initial Catalog=MireRexLog;Integrated Security=SSPI;", false);
+
+            Assert.StartsWith(@"server=db.example.com\SQLEXPRESS;database=MireRexLog;", connection.ToString());
+        }
     }
 }

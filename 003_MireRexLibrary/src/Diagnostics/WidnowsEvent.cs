@@ -140,6 +140,11 @@ namespace MireRex.Library.Diagnostics
             {
                 throw ex;
             }
+            finally
+            {
+                if (ApplicationRegistry != null) ApplicationRegistry.Close();
+                if (TopRegistry != null) TopRegistry.Close();
+            }
         }
 
         /// <summary>
@@ -206,9 +211,9 @@ namespace MireRex.Library.Diagnostics
 
             try
             {
-                // The log name is the application name. The source is that name with its spaces
-                // removed.
-                EventWriter = new EventLog(ApplicationName, ".", ApplicationName.Replace(" ", ""));
+                // The log name is the application name, and so is the source: the first of the
+                // two sources that Create registers.
+                EventWriter = new EventLog(ApplicationName, ".", ApplicationName);
 
                 switch (Type)
                 {
@@ -227,6 +232,10 @@ namespace MireRex.Library.Diagnostics
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (EventWriter != null) EventWriter.Dispose();
             }
         }
 
@@ -256,6 +265,11 @@ namespace MireRex.Library.Diagnostics
             catch (Exception)
             {
                 appFound = false;
+            }
+            finally
+            {
+                if (ApplicationRegistry != null) ApplicationRegistry.Close();
+                if (TopRegistry != null) TopRegistry.Close();
             }
 
             return appFound;

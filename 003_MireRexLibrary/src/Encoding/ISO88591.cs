@@ -80,10 +80,6 @@ namespace MireRex.Library.Encoding
                 Value = Value.Replace("=3A", ":");
                 Value = Value.Replace("=3B", ";");
                 Value = Value.Replace("=3C", "<");
-                // Turning =3D into "=" partway through can create a new "=XX" sequence that a
-                // later line then decodes. For example, "=3D41" becomes "=41" here and then "A"
-                // further down.
-                Value = Value.Replace("=3D", "=");
                 Value = Value.Replace("=3E", ">");
                 Value = Value.Replace("=3F", "?");
                 Value = Value.Replace("=40", "@");
@@ -137,7 +133,7 @@ namespace MireRex.Library.Encoding
                 Value = Value.Replace("=9F", "");
 
                 //Valid values
-                Value = Value.Replace("=A0", "");
+                Value = Value.Replace("=A0", "\u00A0");
                 // Escapes from =A1 to =FF map one to one onto the Latin-1 characters with the same
                 // code, for example "=E9" becomes "é".
                 Value = Value.Replace("=A1", "¡");
@@ -235,6 +231,9 @@ namespace MireRex.Library.Encoding
                 Value = Value.Replace("=FD", "ý");
                 Value = Value.Replace("=FE", "þ");
                 Value = Value.Replace("=FF", "ÿ");
+                // =3D is turned into "=" last, so that the "=" it gives starts no escape that a
+                // line above would decode again: "=3D41" stays "=41".
+                Value = Value.Replace("=3D", "=");
             }
             catch (Exception ex)
             {
@@ -271,18 +270,17 @@ namespace MireRex.Library.Encoding
                 Value = Value.Replace("&", "=26");
                 Value = Value.Replace("'", "=27");
                 Value = Value.Replace("(", "=28");
-                Value = Value.Replace(")", "=29");
                 Value = Value.Replace("*", "=2A");
                 Value = Value.Replace("+", "=2B");
                 Value = Value.Replace(",", "=2C");
                 Value = Value.Replace("-", "=2D");
                 Value = Value.Replace(".", "=2E");
                 Value = Value.Replace("/", "=2F");
-                // Escapes added before this line contain digits. For example, "=41" holds no 0 or
-                // 9, but "=3D" and "=30" do, so each later digit rule also rewrites parts of
-                // earlier escapes.
+                // No escape added before these two lines holds a 0 or a 9. The ")" escape =29 does,
+                // so it is added after them.
                 Value = Value.Replace("0", "=30");
                 Value = Value.Replace("9", "=39");
+                Value = Value.Replace(")", "=29");
                 Value = Value.Replace(":", "=3A");
                 Value = Value.Replace(";", "=3B");
                 Value = Value.Replace("<", "=3C");
@@ -418,9 +416,9 @@ namespace MireRex.Library.Encoding
         /// <returns>Returns the encoding we are using.</returns>
         public static System.Text.Encoding GetEncoding()
         {
-            // This returns code page 1252 from the framework's encoding table. A new instance is
-            // requested on every call.
-            return System.Text.Encoding.GetEncoding(1252);
+            // This returns code page 28591 (ISO 8859-1) from the framework's encoding table. A new
+            // instance is requested on every call.
+            return System.Text.Encoding.GetEncoding(28591);
         } //GetEncoding
 
         #endregion

@@ -12,7 +12,7 @@ namespace MireRex.Library.Encoding
         {
             try
             {
-                Value = Decode(Value, System.Text.Encoding.ASCII);
+                Value = Decode(Value, System.Text.Encoding.UTF8);
             }
             catch (Exception ex)
             {
@@ -85,7 +85,7 @@ namespace MireRex.Library.Encoding
         {
             try
             {
-                Value = Encode(Value, System.Text.Encoding.ASCII);
+                Value = Encode(Value, System.Text.Encoding.UTF8);
             }
             catch (Exception ex)
             {
@@ -129,12 +129,19 @@ namespace MireRex.Library.Encoding
             System.Text.StringBuilder sb = null;
             byte[] btes = null;
             char c = ' ';
+            int lineStart = 0;
             try
             {
                 sb = new System.Text.StringBuilder();
                 btes = EncodingObject.GetBytes(Value);
                 foreach (byte b in btes)
                 {
+                    // A soft line break keeps each encoded line within 76 characters.
+                    if (sb.Length - lineStart > 72)
+                    {
+                        sb.Append("=\r\n");
+                        lineStart = sb.Length;
+                    }
                     if (b == 0x09 || (b >= 32 && b <= 60) || (b >= 62 && b <= 126))
                     {
                         sb.Append(System.Convert.ToChar(b));

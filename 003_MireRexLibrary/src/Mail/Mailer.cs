@@ -329,18 +329,18 @@ namespace MireRex.Library.Mail
                             }
                             else
                             {
-                                if (_smtpUser.Contains("@"))
-                                    fromAddress = new MailAddress(_smtpUser, _smtpUser.Substring(0, _smtpUser.IndexOf("@")));
+                                if (_displayMail.Contains("@"))
+                                    fromAddress = new MailAddress(_displayMail, _displayMail.Substring(0, _displayMail.IndexOf("@")));
                                 else
-                                    fromAddress = new MailAddress(_smtpUser, _smtpUser);
+                                    fromAddress = new MailAddress(_displayMail, _displayMail);
                             }
                         }
                         else
                         {
-                            if (_smtpUser.Contains("@"))
-                                fromAddress = new MailAddress(_smtpUser, _smtpUser.Substring(0, _smtpUser.IndexOf("@")));
+                            if (_displayMail.Contains("@"))
+                                fromAddress = new MailAddress(_displayMail, _displayMail.Substring(0, _displayMail.IndexOf("@")));
                             else
-                                fromAddress = new MailAddress(_smtpUser, _smtpUser);
+                                fromAddress = new MailAddress(_displayMail, _displayMail);
                         }
                     }
                     else
@@ -452,6 +452,11 @@ namespace MireRex.Library.Mail
             {
                 throw ex;
             }
+            finally
+            {
+                if (message != null) message.Dispose();
+                if (mailer != null) mailer.Dispose();
+            }
         }
             
         #endregion Send Methods
@@ -488,7 +493,7 @@ namespace MireRex.Library.Mail
                 if(IncludeSTMPServer)
                 {
                     element = new System.Xml.Linq.XElement("SMTPServer");
-                    element.Value = SMTPServer;
+                    element.Value = SMTPServer ?? "";
                     root.Add(element);
                 }
 
@@ -502,14 +507,14 @@ namespace MireRex.Library.Mail
                 if (IncludeSTMPServer)
                 {
                     element = new System.Xml.Linq.XElement("SMTPUser");
-                    element.Value = SMTPUser;
+                    element.Value = SMTPUser ?? "";
                     root.Add(element);
                 }
 
                 if (IncludeSTMPServer)
                 {
                     element = new System.Xml.Linq.XElement("SMTPPassword");
-                    element.Value = SMTPPassword;
+                    element.Value = SMTPPassword ?? "";
                     root.Add(element);
                 }
 
@@ -648,7 +653,7 @@ namespace MireRex.Library.Mail
                         elrecipient.Add(element);
 
                         element = new System.Xml.Linq.XElement("ID");
-                        element.Value = item.ID;
+                        element.Value = item.ID ?? "";
                         elrecipient.Add(element);
 
                         element = new System.Xml.Linq.XElement("Data");

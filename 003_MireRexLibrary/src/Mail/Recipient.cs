@@ -259,7 +259,7 @@ namespace MireRex.Library.Mail
             System.Net.Mail.MailAddress mailAddress = null;
             try
             {
-                mailAddress = new System.Net.Mail.MailAddress(Address, PassedDisplayName);
+                mailAddress = new System.Net.Mail.MailAddress(PassedEmailAddress, PassedDisplayName);
             }
             catch (Exception)
             {

@@ -35,7 +35,8 @@ namespace MireRex.Library.SQL
 
         /// <summary>
         /// 1433 is the default SQL Server TCP port. GetServerCN writes any positive port, so the
-        /// built string carries ",1433" even when the parsed input gave no port.
+        /// built string carries ",1433" even when the parsed input gave no port, unless the input
+        /// named an instance: ParseServer then sets 0, and the instance is found by its name.
         /// </summary>
         private int _port = 1433;
         public int Port
@@ -315,6 +316,7 @@ namespace MireRex.Library.SQL
                         // A failed open or query is recorded only through the flags left false.
                         // The exception is not rethrown, so the caller still gets a result.
                         IsOK = false;
+                        SQLConnection.Close();
                     }
 
                     if (IsOK)
@@ -342,6 +344,7 @@ namespace MireRex.Library.SQL
                         catch (Exception ex)
                         {
                             IsOK = false;
+                            SQLConnection.Close();
                         }
                     }
                     this.ConnectionTimeout = InitialConnectionTimeout;
@@ -628,6 +631,9 @@ namespace MireRex.Library.SQL
                     if (strPort != null)
                         if (strPort.Trim().Length > 0) this.Port = Convert.ToInt32(strPort);
                 }
+
+                // A named instance without a port is reached through its name, not the default port.
+                if (strInstance != null && strInstance.Trim().Length > 0 && strPort == null) this.Port = 0;
             }
             catch (Exception ex)
             {

@@ -26,7 +26,7 @@ namespace MireRex.Library.SQL
         {
             List<byte> byteArray = new List<byte>();
             string valueForParsing = null;
-            string theArray = null;
+            string theArray = valor;
 
             if (valor.Substring(0, 2).ToUpper() == "0X")
             {
