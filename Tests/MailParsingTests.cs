@@ -14,6 +14,13 @@ namespace MireRex.Tests
                 "Ol=E1 Bob,\r\na long line wrapped with a soft=\r\n break.\r\nEquals: =3D41\r\n\r\n.\r\n");
 
             Assert.Equal("Olá Bob,\r\na long line wrapped with a soft break.\r\nEquals: =41\r\n", mailer.Body);
+
+            // A charset outside the parser's own list is decoded as named.
+            mailer = new Mailer();
+            mailer.ParseData("From: Alice <alice@example.org>\r\nTo: Bob <bob@example.com>\r\nSubject: qp\r\nMIME-Version: 1.0\r\n" +
+                "Content-Type: text/plain; charset=windows-1252\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\nCaf=E9 =80 5\r\n\r\n.\r\n");
+
+            Assert.Equal("Café € 5\r\n", mailer.Body);
         }
 
         [Fact]

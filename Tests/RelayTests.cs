@@ -143,9 +143,19 @@ namespace MireRex.Tests
                 smtp.Command("From: alice@example.org\r\nTo: Bob@Example.com\r\nSubject: lower case\r\n\r\nHello.\r\n.");
                 smtp.Expect("250");
                 smtp.Command("quit"); smtp.Expect("221");
+                // The relay ends the session: the connection is closed.
+                Assert.Null(smtp.ReadLine());
             }
 
             Assert.Equal(new[] { "Bob@Example.com" }, _relay.Sink.WaitFor("lower case").Recipients);
+        }
+
+        [Fact]
+        public void MailTheRealServerDoesNotTakeIsAnsweredAsAnError()
+        {
+            Parameters.REAL_SMTP_PORT = 2603;
+
+            Assert.Equal("500 An error was found trying to process the e-mail.", Send("alice", Mail("not forwarded"), "bob@example.com"));
         }
 
         [Fact]

@@ -20,10 +20,10 @@ namespace MireRex.SMTPRedirect.Common.Log {
                 this._message = Message;
                 if (MireRex.SMTPRedirect.Common.Service.Parameters.LOG_TYPE_SQL == true) {
                     this.thrLogger = new Thread(new ThreadStart(this.SQLLog));
-                    this.thrLogger.Name = string.Format("Logger_{0}_{1:yyyy-MM-dd_HH-mm-ss-fff}", "[SQL]", DateTime.Now.ToString());
+                    this.thrLogger.Name = string.Format("Logger_{0}_{1:yyyy-MM-dd_HH-mm-ss-fff}", "[SQL]", DateTime.Now);
                 } else {
                     this.thrLogger = new Thread(new ThreadStart(this.XMLLog));
-                    this.thrLogger.Name = string.Format("Logger_{0}_{1:yyyy-MM-dd_HH-mm-ss-fff}", "[XML]", DateTime.Now.ToString());
+                    this.thrLogger.Name = string.Format("Logger_{0}_{1:yyyy-MM-dd_HH-mm-ss-fff}", "[XML]", DateTime.Now);
                 }
                 this.thrLogger.IsBackground = true;
                 this.thrLogger.Start();
@@ -115,7 +115,7 @@ namespace MireRex.SMTPRedirect.Common.Log {
             string xmlOutput = null;
             try {
                 systemCurrentDate = DateTime.Now;
-                directoryName = Path.Combine(MireRex.SMTPRedirect.Common.Service.Parameters.LOG_XML_PATH, string.Format("{0:yyyy-MM-dd}\\{0:HH}\\{0:yyyy-MM-dd_HH-mm-ss-fff}_{1}.xml", systemCurrentDate, this._message.Base64User));
+                directoryName = Path.Combine(MireRex.SMTPRedirect.Common.Service.Parameters.LOG_XML_PATH, string.Format("{0:yyyy-MM-dd}\\{0:HH}\\{0:yyyy-MM-dd_HH-mm-ss-fff}_{1}.xml", systemCurrentDate, this._message.Base64User).Replace("/", "_"));
                 if (!this.IsInsideLogFolder(MireRex.SMTPRedirect.Common.Service.Parameters.LOG_XML_PATH, directoryName)) {
                     return;
                 }

@@ -748,6 +748,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
         private void ParseMessageEncoding(string Data)
         {
             string temp = null;
+            string charset = null;
 
             try
             {
@@ -778,6 +779,7 @@ namespace MireRex.SMTPRedirect.Common.Mail
                         }
                     }
 
+                    charset = temp.Replace("\"", "").Trim();
                     temp = temp.ToUpper().Replace("-", "").Replace("\"", "");
 
                     switch (temp)
@@ -792,7 +794,8 @@ namespace MireRex.SMTPRedirect.Common.Mail
                         case "UTF8": MessageEncoding = System.Text.Encoding.UTF8; break;
                         case "UTF16": MessageEncoding = System.Text.Encoding.Unicode; break;
                         case "ISO88591": MessageEncoding = System.Text.Encoding.GetEncoding(1252); break;
-                        default: MessageEncoding = System.Text.Encoding.UTF8; break;
+                        // Any other charset the framework knows (windows-1252, iso-8859-15, ...) is used as named.
+                        default: try { MessageEncoding = System.Text.Encoding.GetEncoding(charset); } catch (ArgumentException) { MessageEncoding = System.Text.Encoding.UTF8; } break;
                     }
 
                 }

@@ -62,7 +62,7 @@ namespace MireRex.SMTPRedirect.Common.Socket {
             Thread thread = null;
             try {
                 thread = new Thread(new ThreadStart(this.handler));
-                thread.Name = string.Format("clientHandler_{0}_{1:yyyy-MM-dd_HH-mm-ss}", this._client.Client.RemoteEndPoint.ToString(), DateTime.Now.ToString());
+                thread.Name = string.Format("clientHandler_{0}_{1:yyyy-MM-dd_HH-mm-ss}", this._client.Client.RemoteEndPoint.ToString(), DateTime.Now);
                 thread.IsBackground = true;
                 thread.Start();
             } catch (Exception ex) {
@@ -148,7 +148,7 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                             if (clientAnswer.ToUpper().Contains("MAIL FROM:") == true) {
                                 serverAnswer = clientAnswer.Substring(clientAnswer.ToUpper().IndexOf("FROM:") + 5);
                                 if (serverAnswer.Contains("\r\n")) {
-                                    serverAnswer = serverAnswer.Substring(0, serverAnswer.IndexOf("\r\n") - 1);
+                                    serverAnswer = serverAnswer.Substring(0, serverAnswer.IndexOf("\r\n"));
                                 }
                                 serverAnswer = serverAnswer.Trim().Replace("<", "").Replace(">", "");
                                 this._message.RealSender = new MireRex.Library.Mail.Recipient(serverAnswer);
@@ -174,15 +174,18 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                                     this._message.ParseData(mimeMessage.ToString());
                                     this._message.Validate();
                                     if (this._message.IsValid == true) {
-                                        this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_FINALIZE);
+                                        // The client is told the mail is accepted only once the real SMTP server took it.
+                                        try {
+                                            this._message.Send();
+                                            this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_FINALIZE);
+                                        } catch (Exception ex) {
+                                            this._message.IsConsistent = false;
+                                            this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_EXCEPTION);
+                                            this.treatException(ex, "handler()");
+                                        }
                                         this.readAnswers(ref ntsServer, out clientAnswer);
                                         if (clientAnswer.ToUpper().Contains("QUIT")) {
                                             this.writeMessage(ref ntsServer, ExtendedSMTPCommands.DEFAULT_QUIT);
-                                        }
-                                        try {
-                                            this._message.Send();
-                                        } catch (Exception) {
-                                            this._message.IsConsistent = false;
                                         }
                                     } else {
                                         if (this._message.IsAuthenticated == false) {
@@ -209,6 +212,8 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                 }
             } catch (Exception ex) {
                 this.treatException(ex, "handler()");
+            } finally {
+                this._client.Close();
             }
         }
 
