@@ -153,7 +153,7 @@ namespace MireRex.Tests
         [Fact]
         public void MailTheRealServerDoesNotTakeIsAnsweredAsAnError()
         {
-            Parameters.REAL_SMTP_PORT = 2603;
+            Parameters.REAL_SMTP_PORT = 2609;
 
             Assert.Equal("500 An error was found trying to process the e-mail.", Send("alice", Mail("not forwarded"), "bob@example.com"));
         }
