@@ -324,7 +324,7 @@ namespace MireRex.SMTPRedirect.Console
                     lblDestinationPermissionAllowedDomain.Text = "Domínio:";
                     this.tltTips.SetToolTip(this.txtDestinationPermissionAllowedDomain, "Nome do Domínio Permitido (exemplo: para \"user@company.example\" você precisa digitar \"company.example\".");
                     btnDestinationPermissionAddAllwedDomain.Text = "Adicionar Domínio";
-                    this.tltTips.SetToolTip(this.lstDestinationPermissionAddedAllowedDomains, "Allowed Domains Names List.");
+                    this.tltTips.SetToolTip(this.lstDestinationPermissionAddedAllowedDomains, "Lista de Domínios Permitidos.");
 
                     chkActivateDestinationPermissionDeniedDomainList.Text = "Ativar Lista de Domínios Negados";
                     grbDestinationPermissionDeniedDomainList.Text = "Lista de Domínios Negados:";

@@ -32,7 +32,7 @@ namespace MireRex.SMTPRedirect.Console
         {
             StringBuilder _validationResult;
 
-            SqlConnection _connection;
+            SqlConnection _connection = null;
             SqlCommand _command;
             
             try
@@ -69,7 +69,8 @@ namespace MireRex.SMTPRedirect.Console
                 {
                     // One step is counted per script, nineteen in all including the
                     // create-database step. The bar's Maximum must match that count or the
-                    // increments overrun it.
+                    // increments overrun it. The button waits for the end of the run.
+                    btnLogCreateDatabase.Enabled = false;
                     pgbLogDatabaseCreation.Value = 0;
 
                     // When the database is missing, it is created through "master", because the
@@ -331,7 +332,12 @@ namespace MireRex.SMTPRedirect.Console
                 // Any failure resets the bar to zero. Scripts that already ran are not rolled
                 // back.
                 pgbLogDatabaseCreation.Value = 0;
+                if (_connection != null) _connection.Close();
                 treatException(LauchException, "[void] btnLogCreateDatabase_Click(object, e)");
+            }
+            finally
+            {
+                btnLogCreateDatabase.Enabled = true;
             }
         }
 

@@ -600,9 +600,8 @@ namespace MireRex.SMTPRedirect.Console
                     txtSMTPServer.BackColor = MireRex.Library.Color.Constants.NO_ERROR;
                 }
 
-                // Only the length is checked here. "1" through "99999" pass, so a non-numeric
-                // value or one above 65535 passes despite the message.
-                if ( txtSMTPPort.Text.Trim().Length < 1 || txtSMTPPort.Text.Trim().Length > 5 )
+                // The port must be a whole number from 1 to 65535.
+                if ( !int.TryParse(txtSMTPPort.Text.Trim(), out int smtpPort) || smtpPort < 1 || smtpPort > 65535 )
                 {
                     if ( rdoDefaultLanguageEN.Checked == true )
                     {
@@ -650,7 +649,7 @@ namespace MireRex.SMTPRedirect.Console
             try
             {
                 // Listening Port
-                if ( txtServiceListeningPort.Text.Trim().Length < 1 || txtServiceListeningPort.Text.Trim().Length > 5 )
+                if ( !int.TryParse(txtServiceListeningPort.Text.Trim(), out int listeningPort) || listeningPort < 1 || listeningPort > 65535 )
                 {
                     if ( rdoDefaultLanguageEN.Checked == true )
                     {
@@ -880,7 +879,7 @@ namespace MireRex.SMTPRedirect.Console
 
                         txtPermissionUserLogin.BackColor = MireRex.Library.Color.Constants.ERROR;
                     }
-                    else
+                    else if ( txtPermissionUserLogin.Text.Trim().Length >= 3 )
                     {
                         txtPermissionUserLogin.BackColor = MireRex.Library.Color.Constants.NO_ERROR;
                     }
@@ -981,7 +980,7 @@ namespace MireRex.SMTPRedirect.Console
 
                         txtDestinationPermissionAllowedDomain.BackColor = MireRex.Library.Color.Constants.ERROR;
                     }
-                    else
+                    else if ( txtDestinationPermissionAllowedDomain.Text.Trim().Length >= 4 )
                     {
                         txtDestinationPermissionAllowedDomain.BackColor = MireRex.Library.Color.Constants.NO_ERROR;
                     }

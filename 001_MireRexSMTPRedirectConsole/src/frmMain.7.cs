@@ -25,17 +25,16 @@ namespace MireRex.SMTPRedirect.Console {
                     // lower-cased text.
                     if (txtDestinationPermissionDeniedDomain.Text.Trim().Length < 4) {
                         if (rdoDefaultLanguageEN.Checked) {
-                            output.AppendFormat("{0}\r\n", "The " + lblDestinationPermissionAllowedDomain.Text.Replace(":", "") + " must have at least 4 digits (4 = \"a.com\").");
+                            output.AppendFormat("{0}\r\n", "The " + lblDestinationPermissionDeniedDomain.Text.Replace(":", "") + " must have at least 4 digits (4 = \"a.com\").");
                         } else {
-                            output.AppendFormat("{0}\r\n", "O " + lblDestinationPermissionAllowedDomain.Text.Replace(":", "") + " deve conter no mínimo 4 dígitos (43 = \"a.com\").");
+                            output.AppendFormat("{0}\r\n", "O " + lblDestinationPermissionDeniedDomain.Text.Replace(":", "") + " deve conter no mínimo 4 dígitos (43 = \"a.com\").");
                         }
                         txtDestinationPermissionDeniedDomain.BackColor = Library.Color.Constants.ERROR;
                     } else {
                         txtDestinationPermissionDeniedDomain.BackColor = Library.Color.Constants.NO_ERROR;
                     }
-                    // The duplicate check runs even after the length check fails, and its else
-                    // branch resets the colour. So a too-short entry that is not already listed
-                    // ends up with the no-error colour while its message stays in output.
+                    // The duplicate check runs even after the length check fails; its else
+                    // branch clears the colour only for an entry of the right length.
                     if (ContainsDeniedDomain(txtDestinationPermissionDeniedDomain.Text.ToLower())) {
                         if (rdoDefaultLanguageEN.Checked) {
                             output.AppendFormat("{0}\r\n", "There is already an Domain Name called \"" + txtDestinationPermissionDeniedDomain.Text + "\".");
@@ -43,7 +42,7 @@ namespace MireRex.SMTPRedirect.Console {
                             output.AppendFormat("{0}\r\n", "Já existe um Nome de Domínio chamado \"" + txtDestinationPermissionDeniedDomain.Text + "\".");
                         }
                         txtDestinationPermissionDeniedDomain.BackColor = Library.Color.Constants.ERROR;
-                    } else {
+                    } else if (txtDestinationPermissionDeniedDomain.Text.Trim().Length >= 4) {
                         txtDestinationPermissionDeniedDomain.BackColor = Library.Color.Constants.NO_ERROR;
                     }
                 } else {
@@ -87,9 +86,8 @@ namespace MireRex.SMTPRedirect.Console {
                     } else {
                         txtLogSQLServer.BackColor = Library.Color.Constants.NO_ERROR;
                     }
-                    // Only the length is checked here. Any text of up to 5 characters passes,
-                    // including an empty field, letters or a value such as 99999.
-                    if (txtLogSQLPort.Text.Trim().Length > 5) {
+                    // The port must be a whole number from 1 to 65535.
+                    if (!int.TryParse(txtLogSQLPort.Text.Trim(), out int sqlPort) || sqlPort < 1 || sqlPort > 65535) {
                         if (rdoDefaultLanguageEN.Checked) {
                             output.AppendFormat("{0}\r\n", "The " + lblLogSQLPort.Text.Replace(":", "") + " must have a value between 1 and 65535.");
                         } else {
@@ -110,8 +108,7 @@ namespace MireRex.SMTPRedirect.Console {
                         txtLogSQLDatabase.BackColor = Library.Color.Constants.NO_ERROR;
                     }
                     // A login is required only for SQL authentication. With the other
-                    // authentication mode the login box is not checked and its colour is left
-                    // unchanged.
+                    // authentication mode the login box is not checked and shows no error.
                     if (rdoLogSQLAuthenticationBySQL.Checked) {
                         if (txtLogSQLLogin.Text.Trim().Length < 3) {
                             if (rdoDefaultLanguageEN.Checked) {
@@ -123,6 +120,8 @@ namespace MireRex.SMTPRedirect.Console {
                         } else {
                             txtLogSQLLogin.BackColor = Library.Color.Constants.NO_ERROR;
                         }
+                    } else {
+                        txtLogSQLLogin.BackColor = Library.Color.Constants.NO_ERROR;
                     }
                 }
             } catch (Exception ex) {
