@@ -136,6 +136,8 @@ namespace MireRex.Tests
             var message = new XMLManager(folder).GetMessages(StartSentDate: earlier.Date, EndSentDate: earlier.Date.AddDays(1).AddSeconds(-1), IsSourceXML: true).Single();
 
             Assert.Equal(earlier.ToString("yyyyMMdd") + "000001", message.MessageID);
+            // From half past the hour before to ten past its own hour: its hour's folder is read too.
+            Assert.Single(new XMLManager(folder).GetMessages(StartSentDate: earlier.AddMinutes(-30), EndSentDate: earlier.AddMinutes(10), IsSourceXML: true));
         }
 
         private void Open(Action<MireRex.Library.Configuration.MMConfigurationManager> settings, params string[] expectedBoxes)

@@ -210,7 +210,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer
                         item.Attachments = GetMessageAttachments(item.Code, item.DateCode, IncludeAttachmentsFile);
                 }
             }
-            catch (Exception ex) { Retorno = null; throw ex; }
+            catch (Exception ex) { Retorno = null; if (Conn != null) Conn.Close(); throw ex; }
             
             return Retorno;
         }
@@ -293,7 +293,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer
                 Reader.Close();
                 Conn.Close();
             }
-            catch (Exception ex) { Retorno = null; throw ex; }
+            catch (Exception ex) { Retorno = null; if (Conn != null) Conn.Close(); throw ex; }
 
             return Retorno;
         }
@@ -371,7 +371,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer
                 Reader.Close();
                 Conn.Close();
             }
-            catch (Exception ex) { Retorno = null; throw ex; }
+            catch (Exception ex) { Retorno = null; if (Conn != null) Conn.Close(); throw ex; }
 
             return Retorno;
         }
@@ -421,6 +421,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer
             catch (Exception ex)
             {
                 Retorno = null;
+                if (Conn != null) Conn.Close();
                 throw ex;
             }
 

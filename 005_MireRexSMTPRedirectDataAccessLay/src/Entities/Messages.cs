@@ -1604,10 +1604,10 @@ VALUES ({0}, '{1}', {2}, {3}, {4});",
 			String[] tmpFiles = null;
 
 			try {
-				tmpDate = StartSentDate.Value;
+				// The walk starts at the start's whole hour, so that with a start of 10:30 and an
+				// end of 11:10 both the 10 and the 11 folders are read.
+				tmpDate = StartSentDate.Value.Date.AddHours(StartSentDate.Value.Hour);
 				_return = new List<String>();
-				// The start's minutes carry into every step. With a start of 10:30 and an end of
-				// 11:10, only the 10 folder is read, because the next step is 11:30.
 				while(tmpDate <= EndSentDate) {
 					tmpPath = Path.Combine(XMLPath, String.Format("{0:yyyy-MM-dd}\\{0:HH}\\", tmpDate));
 					if(Directory.Exists(tmpPath)) {
