@@ -155,6 +155,12 @@ namespace MireRex.SMTPRedirect.Service
 			{
 				_eventLogger.Write(Error);
 			}
+			finally
+			{
+				// The listener of the last pass ends with the thread, when the service stops.
+				if ((Listener != null) && (Listener.Open))
+					Listener.stop();
+			}
 		}
 
 		/// <summary>

@@ -1165,6 +1165,8 @@ namespace MireRex.SMTPRedirect.ResportManager
                     unformatedData = this.GetDescriptiveReportSQL(ref dtStart, ref dtEnd);
                 }
 
+                // A failed fetch has shown its own error and gives no list.
+                if (unformatedData == null) return;
                 // An empty result is shown as an information message rather than an empty report.
                 if (unformatedData.Count > 0)
                 {
@@ -1570,6 +1572,8 @@ namespace MireRex.SMTPRedirect.ResportManager
                     unformatedData = this.GetAnalyticalReportSQL(ref dtStart, ref dtEnd);
                 }
 
+                // A failed fetch has shown its own error and gives no list.
+                if (unformatedData == null) return;
                 if (unformatedData.Count > 0)
                 {
                     formatedData = this.GetAnalyticalReportDataSet(ref unformatedData);
@@ -1716,6 +1720,8 @@ namespace MireRex.SMTPRedirect.ResportManager
                     unformatedData = this.GetByDestinationReportSQL(ref dtStart, ref dtEnd);
                 }
 
+                // A failed fetch has shown its own error and gives no list.
+                if (unformatedData == null) return;
                 if (unformatedData.Count > 0)
                 {
                     formatedData = this.GetByDestinationReportDataSet(ref unformatedData);
