@@ -21,6 +21,13 @@ namespace MireRex.Tests
                 "Content-Type: text/plain; charset=windows-1252\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\nCaf=E9 =80 5\r\n\r\n.\r\n");
 
             Assert.Equal("Café € 5\r\n", mailer.Body);
+
+            // And with no charset at all, as UTF-8.
+            mailer = new Mailer();
+            mailer.ParseData("From: Alice <alice@example.org>\r\nTo: Bob <bob@example.com>\r\nSubject: qp\r\nMIME-Version: 1.0\r\n" +
+                "Content-Type: text/plain\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\nCaf=C3=A9\r\n\r\n.\r\n");
+
+            Assert.Equal("Café\r\n", mailer.Body);
         }
 
         [Fact]
