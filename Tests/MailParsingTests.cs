@@ -5,29 +5,26 @@ namespace MireRex.Tests
 {
     public class MailParsingTests
     {
-        [Fact]
-        public void QuotedPrintableBodyKeepsLineBreaksAndDecodesEachEscapeOnce()
+        /// <summary>The body the relay's parser reads from a quoted-printable mail with the given Content-Type.</summary>
+        private static string QuotedPrintableBody(string contentType, string encoded)
         {
             var mailer = new Mailer();
             mailer.ParseData("From: Alice <alice@example.org>\r\nTo: Bob <bob@example.com>\r\nSubject: qp\r\nMIME-Version: 1.0\r\n" +
-                "Content-Type: text/plain; charset=ISO-8859-1; format=flowed\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\n" +
-                "Ol=E1 Bob,\r\na long line wrapped with a soft=\r\n break.\r\nEquals: =3D41\r\n\r\n.\r\n");
+                "Content-Type: " + contentType + "\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\n" + encoded + "\r\n\r\n.\r\n");
+            return mailer.Body;
+        }
 
-            Assert.Equal("Olá Bob,\r\na long line wrapped with a soft break.\r\nEquals: =41\r\n", mailer.Body);
+        [Fact]
+        public void QuotedPrintableBodyKeepsLineBreaksAndDecodesEachEscapeOnce()
+        {
+            Assert.Equal("Olá Bob,\r\na long line wrapped with a soft break.\r\nEquals: =41\r\n",
+                QuotedPrintableBody("text/plain; charset=ISO-8859-1; format=flowed", "Ol=E1 Bob,\r\na long line wrapped with a soft=\r\n break.\r\nEquals: =3D41"));
 
             // A charset outside the parser's own list is decoded as named.
-            mailer = new Mailer();
-            mailer.ParseData("From: Alice <alice@example.org>\r\nTo: Bob <bob@example.com>\r\nSubject: qp\r\nMIME-Version: 1.0\r\n" +
-                "Content-Type: text/plain; charset=windows-1252\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\nCaf=E9 =80 5\r\n\r\n.\r\n");
-
-            Assert.Equal("Café € 5\r\n", mailer.Body);
+            Assert.Equal("Café € 5\r\n", QuotedPrintableBody("text/plain; charset=windows-1252", "Caf=E9 =80 5"));
 
             // And with no charset at all, as UTF-8.
-            mailer = new Mailer();
-            mailer.ParseData("From: Alice <alice@example.org>\r\nTo: Bob <bob@example.com>\r\nSubject: qp\r\nMIME-Version: 1.0\r\n" +
-                "Content-Type: text/plain\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\nCaf=C3=A9\r\n\r\n.\r\n");
-
-            Assert.Equal("Café\r\n", mailer.Body);
+            Assert.Equal("Café\r\n", QuotedPrintableBody("text/plain", "Caf=C3=A9"));
         }
 
         [Fact]
