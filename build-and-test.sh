@@ -8,5 +8,9 @@ export MONO_IOMAP=all
 export MONO_EVENTLOG_TYPE="local:$PWD/Tests/bin/eventlog"
 # The host's part: Windows always has this registry key, Mono's emulated registry does not.
 csharp -e 'Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\EventLog").Close();'
-xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
+# The forms' display: an Xvfb of the tests' own, which prints its display number once it takes clients.
+coproc XVFB { exec Xvfb -displayfd 1 -nolisten tcp; }
+trap 'kill $XVFB_PID' EXIT
+read -r display <&"${XVFB[0]}"
+DISPLAY=":$display" mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
     Tests/bin/Debug/net48/MireRex.Tests.dll -parallel none -noshadow "$@"
