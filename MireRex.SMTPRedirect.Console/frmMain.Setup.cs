@@ -456,18 +456,16 @@ namespace MireRex.SMTPRedirect.Console
         {
             TextMachineEncrypter _decriptor;
 
-            string _passwordString;
+            string _storedValue;
             
             try
             {
                 _config = new MMConfigurationManager();
                 _decriptor = new TextMachineEncrypter();
 
-                // This variable is reused as a scratch holder for several switch values, not only
-                // for the password.
-                _passwordString = _config.GetItem("Language").Value;
+                _storedValue = _config.GetItem("Language").Value;
 
-                switch (_passwordString)
+                switch (_storedValue)
                 {
                     case "pt-BR":
                         rdoDefaultLanguageEN.Checked = false;
@@ -497,14 +495,14 @@ namespace MireRex.SMTPRedirect.Console
                 // The password is decrypted with the sender address as the second argument, so the
                 // sender must be loaded before this line. An empty stored value skips decryption
                 // entirely.
-                _passwordString = _config.GetItem("RealSMTP").GetSubItem("password").Value;
-                if (_passwordString.Length > 0)
+                _storedValue = _config.GetItem("RealSMTP").GetSubItem("password").Value;
+                if (_storedValue.Length > 0)
                 {
                     try
                     {
                         this.txtSMTPPassword.Text =
                             _decriptor.DecryptFromString(
-                                        _passwordString, this.txtEMailSender.Text);
+                                        _storedValue, this.txtEMailSender.Text);
                     }
                     catch (Exception)
                     {
@@ -550,9 +548,9 @@ namespace MireRex.SMTPRedirect.Console
                 this.chkActivateSenderControl.Checked = 
                     Convert.ToBoolean(_config.GetItem("Permission").GetSubItem("ActivateSenderControl").Value);
 
-                _passwordString = _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value;
+                _storedValue = _config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value;
 
-                switch (_passwordString)
+                switch (_storedValue)
                 {
                     case "List":
                         rdoAllowOnlyDomainUsers.Checked = false;
@@ -604,9 +602,9 @@ namespace MireRex.SMTPRedirect.Console
 
                 this.chkLogSaveAttachments.Checked = Convert.ToBoolean(_config.GetItem("Log").GetSubItem("SaveAttachments").Value);
 
-                _passwordString = _config.GetItem("Log").GetSubItem("type").Value;
+                _storedValue = _config.GetItem("Log").GetSubItem("type").Value;
 
-                switch (_passwordString)
+                switch (_storedValue)
                 {
                     case "XML":
                         rdoLogBySQL.Checked = false;
@@ -628,9 +626,9 @@ namespace MireRex.SMTPRedirect.Console
 
                 this.txtLogSQLDatabase.Text = _config.GetItem("Log").GetSubItem("SQLDatabase").Value;
 
-                _passwordString = _config.GetItem("Log").GetSubItem("SQLAuthenticationType").Value;
+                _storedValue = _config.GetItem("Log").GetSubItem("SQLAuthenticationType").Value;
 
-                switch (_passwordString)
+                switch (_storedValue)
                 {
                     case "SQL":
                         rdoLogSQLAuthenticationByWindows.Checked = false;
@@ -649,12 +647,12 @@ namespace MireRex.SMTPRedirect.Console
                 // applied, so that the stored encrypted password attaches to the current settings.
                 this.RecreateConnectionStringInstance();
 
-                _passwordString = _config.GetItem("Log").GetSubItem("SQLPassword").Value;
+                _storedValue = _config.GetItem("Log").GetSubItem("SQLPassword").Value;
 
                 // A stored value made only of whitespace is treated as no password.
-                if (_passwordString.Trim().Length > 0)
+                if (_storedValue.Trim().Length > 0)
                 {
-                    _connectionString.SQLUserEncryptedPassword = _passwordString;
+                    _connectionString.SQLUserEncryptedPassword = _storedValue;
                 }
                 else
                 {
@@ -884,9 +882,7 @@ namespace MireRex.SMTPRedirect.Console
                     lstPermissionAddedUsers.Columns.Add(_btnRemoveUser);
 
                     lstPermissionAddedUsers.Columns[0].ReadOnly = true;
-                    // The login column is 618 pixels wide, that is 660 minus 42, next to the
-                    // 147-pixel button column.
-                    lstPermissionAddedUsers.Columns[0].Width = 660 - 42;
+                    lstPermissionAddedUsers.Columns[0].Width = 618;
 
                     lstPermissionAddedUsers.Columns[1].ReadOnly = true;
                     lstPermissionAddedUsers.Columns[1].Width = 147;
