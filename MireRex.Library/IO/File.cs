@@ -46,7 +46,7 @@ namespace MireRex.Library.IO
             }
 
             // Only a name is returned. No file is created and no folder is added.
-            return returnValue.ToString();
+            return returnValue;
         } //GetTemporary File Name
 
         #endregion

@@ -716,7 +716,7 @@ namespace MireRex.Library.Mail
             bool result = true;
             try
             {
-                System.Net.IPHostEntry pingTest = System.Net.Dns.GetHostEntry(url);
+                System.Net.Dns.GetHostEntry(url);
             }
             catch (System.Net.Sockets.SocketException)            
             {

@@ -311,7 +311,7 @@ namespace MireRex.Library.SQL
 
                         ConnectionStringAvailability.CanOpenConnectionMaster = true;
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         // A failed open or query is recorded only through the flags left false.
                         // The exception is not rethrown, so the caller still gets a result.
@@ -341,7 +341,7 @@ namespace MireRex.Library.SQL
 
                             SQLConnection.Close();
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                             IsOK = false;
                             SQLConnection.Close();
@@ -1593,9 +1593,9 @@ namespace MireRex.Library.SQL
 
             try
             {
-                System.Net.IPHostEntry entry = System.Net.Dns.GetHostEntry(this.Server);
+                System.Net.Dns.GetHostEntry(this.Server);
             }
-            catch (Exception error)
+            catch (Exception)
             {
                 onLine = false;
             }
