@@ -19,39 +19,12 @@ namespace MireRex.SMTPRedirect.Common.Socket {
         private readonly string _className = "ClientHandler";
         private TcpClient _client = null;
         private Mailer _message = null;
-        private SMTPListener.ErrorListener e;
-
-        private event SMTPListener.ErrorListener _onException {
-            add
-            {
-                SMTPListener.ErrorListener onException = this.e;
-                SMTPListener.ErrorListener onException2;
-                do
-                {
-                onException2 = onException;
-                SMTPListener.ErrorListener onException3 = (SMTPListener.ErrorListener)Delegate.Combine(onException2, value);
-                onException = System.Threading.Interlocked.CompareExchange<SMTPListener.ErrorListener>(ref this.e, onException3, onException2);
-                    }
-                while ((object)onException != (object)onException2);
-            }
-            remove
-            {
-                SMTPListener.ErrorListener onException = this.e;
-                SMTPListener.ErrorListener onException2;
-                do
-                {
-                onException2 = onException;
-                SMTPListener.ErrorListener onException3 = (SMTPListener.ErrorListener)Delegate.Remove(onException2, value);
-                onException = System.Threading.Interlocked.CompareExchange<SMTPListener.ErrorListener>(ref this.e, onException3, onException2);
-                    }
-                while ((object)onException != (object)onException2);
-            }
-        }
+        private event SMTPListener.ErrorListener _onException;
 
         internal SMTPClientHandler(ref TcpClient Client, ref SMTPListener.ErrorListener ExceptionEvent) {
             try {
                 this._client = Client;
-                this.e = ExceptionEvent;
+                this._onException = ExceptionEvent;
                 this._message = new Mailer();
             } catch (Exception ex) {
                 this.treatException(ex, "ClientHandler(TcpClient, ErrorListener)");
@@ -153,7 +126,7 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                                 serverAnswer = serverAnswer.Trim().Replace("<", "").Replace(">", "");
                                 this._message.RealSender = new MireRex.Library.Mail.Recipient(serverAnswer);
                                 this.parseRecipient(ref ntsServer, clientAnswer);
-                                this.writeMessage(ref ntsServer, string.Format(ExtendedSMTPCommands.DEFAULT_CONFIRMATION_FROM, ((MailAddress)this._message.RealSender).Address));
+                                this.writeMessage(ref ntsServer, string.Format(ExtendedSMTPCommands.DEFAULT_CONFIRMATION_FROM, this._message.RealSender.Address));
 
                                 this.readAnswers(ref ntsServer, out clientAnswer);
                                 while (clientAnswer.ToUpper().Contains("RCPT TO:") == true) {
@@ -228,7 +201,7 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                     }
                     for (int iIdn = 0; iIdn < currentRecipients.Count; iIdn++) {
                         currentRecipients[iIdn] = Regex.Replace(currentRecipients[iIdn], "RCPT TO:", "", RegexOptions.IgnoreCase).Trim();
-                        if (this._message.Recipients.Find(item => ((MailAddress)item).Address == currentRecipients[iIdn].Replace("<", "").Replace(">", "")) == null) {
+                        if (this._message.Recipients.Find(item => item.Address == currentRecipients[iIdn].Replace("<", "").Replace(">", "")) == null) {
                             this._message.Recipients.Add(new MireRex.Library.Mail.Recipient(currentRecipients[iIdn].Trim().Replace("<", "").Replace(">", ""), MireRex.Library.Mail.Recipient.RecipientType.BCC));
                         }
                         this.writeMessage(ref ntsServer, string.Format(ExtendedSMTPCommands.DEFAULT_RECIPIENT_ADDED, currentRecipients[iIdn]));
@@ -242,11 +215,9 @@ namespace MireRex.SMTPRedirect.Common.Socket {
 
         private void readAnswers(ref NetworkStream ntsServer, out string sOutput) {
             NetworkStreamHelper ntmStream = null;
-            Encoding encAnsi = null;
             try {
                 ntmStream = new NetworkStreamHelper();
-                encAnsi = Encoding.ASCII;
-                sOutput = ntmStream.ReadToEnd(ref ntsServer, this._client.ReceiveBufferSize, encAnsi);
+                sOutput = ntmStream.ReadToEnd(ref ntsServer, this._client.ReceiveBufferSize, Encoding.ASCII);
             } catch (Exception ex) {
                 sOutput = null;
                 this.treatException(ex, "readAnswers(ref NetworkStream)");
@@ -286,8 +257,8 @@ namespace MireRex.SMTPRedirect.Common.Socket {
                 ex = new Exception(string.Format("Object: {0}.\r\nMethod: {1}.\r\nException Message:{2}.\r\n\r\nCheck the inner exception for more details.", this._className, Method, Error.Message), Error);
             } catch (Exception) {
             }
-            if (this.e != null) {
-                this.e(ex);
+            if (this._onException != null) {
+                this._onException(ex);
             }
         }
     }
