@@ -33,7 +33,7 @@ namespace MireRex.SMTPRedirect.Common.Log {
 
         private void SQLLog() {
             Messages newMessage = null;
-            DateTime? sentDate = null;
+            DateTime sentDate;
             int i = 1;
             long attachmentSize = 0;
 
@@ -43,8 +43,8 @@ namespace MireRex.SMTPRedirect.Common.Log {
                 sentDate = DateTime.Now;
                 foreach (MireRex.Library.Mail.Attachment attachmentItem in this._message.Attachments) {
                     attachmentSize = attachmentItem.Data.Length / 1024 / 1024;
-                    newMessage.Attachments.Add(new MessageAttachments() {Name = ((System.Net.Mail.Attachment) attachmentItem).Name,
-                                                                         Sequence = (long) i,
+                    newMessage.Attachments.Add(new MessageAttachments() {Name = attachmentItem.Name,
+                                                                         Sequence = i,
                                                                          Data = attachmentItem.Data,
                                                                          Size = attachmentSize,
                                                                          Embed = false});
@@ -54,7 +54,7 @@ namespace MireRex.SMTPRedirect.Common.Log {
                 foreach (MireRex.Library.Mail.EmbedItem embedItem in this._message.EmbedItems) {
                     attachmentSize = embedItem.Data.Length / 1024 / 1024;
                     newMessage.Attachments.Add(new MessageAttachments() {Name = embedItem.Name,
-                                                                         Sequence = (long) i,
+                                                                         Sequence = i,
                                                                          Data = embedItem.Data,
                                                                          Size = attachmentSize,
                                                                          Embed = true});
@@ -68,9 +68,9 @@ namespace MireRex.SMTPRedirect.Common.Log {
                 foreach (MireRex.Library.Mail.Recipient reciepientItem in this._message.Recipients) {
                     newMessage.Destinations.Add(new MessageDestinations() {Recipient = new MireRex.SMTPRedirect.DataAccessLayer.Entities.Recipients() {Name = reciepientItem.PassedDisplayName,
                                                                                                                                                         EMail = reciepientItem.PassedEmailAddress},
-                                                                           IsTo = reciepientItem.Type == Recipient.RecipientType.TO ? true : false,
-                                                                           IsCC = reciepientItem.Type == Recipient.RecipientType.CC ? true : false,
-                                                                           IsBCC = reciepientItem.Type == Recipient.RecipientType.BCC ? true : false,
+                                                                           IsTo = reciepientItem.Type == Recipient.RecipientType.TO,
+                                                                           IsCC = reciepientItem.Type == Recipient.RecipientType.CC,
+                                                                           IsBCC = reciepientItem.Type == Recipient.RecipientType.BCC,
                                                                            IsReplayTo = false});
                 }
 
@@ -87,20 +87,20 @@ namespace MireRex.SMTPRedirect.Common.Log {
                 newMessage.IsHTMLBody = this._message.IsBodyHTML;
                 switch (this._message.Priority) {
                     case MailPriority.High:
-                        newMessage.Priority = (Int16)1;
+                        newMessage.Priority = 1;
                         break;
                     case MailPriority.Low:
-                        newMessage.Priority = (Int16)2;
+                        newMessage.Priority = 2;
                         break;
                     default:
-                        newMessage.Priority = (Int16)0;
+                        newMessage.Priority = 0;
                         break;
                 }
                 newMessage.ReadNotification = this._message.RequestReadNotification;
                 newMessage.RecipientsAllowedStatus = this._message.IsRecipientsAllowed;
                 newMessage.SenderName = this._message.RealSender.PassedDisplayName;
                 newMessage.SenderEmail = this._message.RealSender.PassedEmailAddress;
-                newMessage.SentDate = (DateTime) sentDate;
+                newMessage.SentDate = sentDate;
                 newMessage.Subject = this._message.Subject;
 
                 manDataAccess = new Manager(Parameters.LOG_SQL_SERVER);
