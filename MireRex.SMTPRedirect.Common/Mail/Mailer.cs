@@ -1376,50 +1376,50 @@ namespace MireRex.SMTPRedirect.Common.Mail
         {
             List<string> PossibleLogins = null;
             List<string> LoginUsers = null;
-            Encoding _messageEncoding = null;
+            Encoding loginEncoding = null;
             string PossibleLogin = null;
 
             try
             {
                 PossibleLogins = new List<string>();
 
-                _messageEncoding = System.Text.Encoding.Default;
-                PossibleLogin = _messageEncoding.GetString(Convert.FromBase64String(this._base64User));
+                loginEncoding = System.Text.Encoding.Default;
+                PossibleLogin = loginEncoding.GetString(Convert.FromBase64String(this._base64User));
                 ParseLogin(ref PossibleLogin);
                 PossibleLogins.Add(PossibleLogin);
 
-                _messageEncoding = System.Text.Encoding.ASCII;
-                PossibleLogin = _messageEncoding.GetString(Convert.FromBase64String(this._base64User));
+                loginEncoding = System.Text.Encoding.ASCII;
+                PossibleLogin = loginEncoding.GetString(Convert.FromBase64String(this._base64User));
                 ParseLogin(ref PossibleLogin);
                 PossibleLogins.Add(PossibleLogin);
 
-                _messageEncoding = System.Text.Encoding.BigEndianUnicode;
-                PossibleLogin = _messageEncoding.GetString(Convert.FromBase64String(this._base64User));
+                loginEncoding = System.Text.Encoding.BigEndianUnicode;
+                PossibleLogin = loginEncoding.GetString(Convert.FromBase64String(this._base64User));
                 ParseLogin(ref PossibleLogin);
                 PossibleLogins.Add(PossibleLogin);
 
-                _messageEncoding = System.Text.Encoding.Unicode;
-                PossibleLogin = _messageEncoding.GetString(Convert.FromBase64String(this._base64User));
+                loginEncoding = System.Text.Encoding.Unicode;
+                PossibleLogin = loginEncoding.GetString(Convert.FromBase64String(this._base64User));
                 ParseLogin(ref PossibleLogin);
                 PossibleLogins.Add(PossibleLogin);
 
-                _messageEncoding = System.Text.Encoding.UTF7;
-                PossibleLogin = _messageEncoding.GetString(Convert.FromBase64String(this._base64User));
+                loginEncoding = System.Text.Encoding.UTF7;
+                PossibleLogin = loginEncoding.GetString(Convert.FromBase64String(this._base64User));
                 ParseLogin(ref PossibleLogin);
                 PossibleLogins.Add(PossibleLogin);
 
-                _messageEncoding = System.Text.Encoding.UTF8;
-                PossibleLogin = _messageEncoding.GetString(Convert.FromBase64String(this._base64User));
+                loginEncoding = System.Text.Encoding.UTF8;
+                PossibleLogin = loginEncoding.GetString(Convert.FromBase64String(this._base64User));
                 ParseLogin(ref PossibleLogin);
                 PossibleLogins.Add(PossibleLogin);
 
-                _messageEncoding = System.Text.Encoding.UTF32;
-                PossibleLogin = _messageEncoding.GetString(Convert.FromBase64String(this._base64User));
+                loginEncoding = System.Text.Encoding.UTF32;
+                PossibleLogin = loginEncoding.GetString(Convert.FromBase64String(this._base64User));
                 ParseLogin(ref PossibleLogin);
                 PossibleLogins.Add(PossibleLogin);
 
-                _messageEncoding = ISO88591.GetEncoding();
-                PossibleLogin = _messageEncoding.GetString(Convert.FromBase64String(this._base64User));
+                loginEncoding = ISO88591.GetEncoding();
+                PossibleLogin = loginEncoding.GetString(Convert.FromBase64String(this._base64User));
                 ParseLogin(ref PossibleLogin);
                 PossibleLogins.Add(PossibleLogin);
 
