@@ -184,7 +184,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer.Entities.ReportEntities
                 }
                 else
                 {
-                    if ((bool)IsHTMLBody == true)
+                    if (IsHTMLBody.Value == true)
                     {
                         QueryHTMLBody = 1;
                     }
@@ -225,7 +225,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer.Entities.ReportEntities
                 }
                 else
                 {
-                    if ((bool)HandShakeStatus == true)
+                    if (HandShakeStatus.Value == true)
                     {
                         QueryHandShakeStatus = 1;
                     }
@@ -243,7 +243,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer.Entities.ReportEntities
                 }
                 else
                 {
-                    if ((bool)AuthenticationStatus == true)
+                    if (AuthenticationStatus.Value == true)
                     {
                         QueryAuthenticationStatus = 1;
                     }
@@ -261,7 +261,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer.Entities.ReportEntities
                 }
                 else
                 {
-                    if ((bool)RecipientsAllowedStatus == true)
+                    if (RecipientsAllowedStatus.Value == true)
                     {
                         QueryRecipientsAllowedStatus = 1;
                     }
@@ -279,7 +279,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer.Entities.ReportEntities
                 }
                 else
                 {
-                    if ((bool)ConsistencyStatus == true)
+                    if (ConsistencyStatus.Value == true)
                     {
                         QueryConsistencyStatus = 1;
                     }
@@ -311,7 +311,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer.Entities.ReportEntities
                 }
                 else
                 {
-                    if ((bool)ReadNotification == true)
+                    if (ReadNotification.Value == true)
                     {
                         QueryReadNotification = 1;
                     }
@@ -329,7 +329,7 @@ namespace MireRex.SMTPRedirect.DataAccessLayer.Entities.ReportEntities
                 }
                 else
                 {
-                    if ((bool)DeliveryNotification == true)
+                    if (DeliveryNotification.Value == true)
                     {
                         QueryDeliveryNotification = 1;
                     }
