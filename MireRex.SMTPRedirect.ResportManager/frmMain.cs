@@ -337,7 +337,7 @@ namespace MireRex.SMTPRedirect.ResportManager
         /// </summary>
         private void LoadConfiguration()
         {
-            Boolean isEnterprise = false;
+            Boolean usersFromDomain = false;
             DomainAuthentication da = null;
 
             try
@@ -395,19 +395,19 @@ namespace MireRex.SMTPRedirect.ResportManager
                         switch (_config.GetItem("Permission").GetSubItem("AllowUsersFrom").Value)
                         {
                             case "List":
-                                isEnterprise = false;
+                                usersFromDomain = false;
                                 break;
 
                             case "Domain":
-                                isEnterprise = true;
+                                usersFromDomain = true;
                                 break;
 
                             default:
-                                isEnterprise = false;
+                                usersFromDomain = false;
                                 break;
                         }
 
-                        if (!isEnterprise)
+                        if (!usersFromDomain)
                         {
                             foreach (ConfigurationItem ci in _config.GetItem("Permission").GetSubItem("ListUsers").SubItem)
                             {
